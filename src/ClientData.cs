@@ -70,9 +70,9 @@ namespace LayoutDesigner2_SDK
                       + base_ip[3].ToString();
                 try
                 {
-                    // A timeout of zero makes each ping wait for the platform's minimum before the
-                    // next address is tried.
-                    var reply = ping.Send(addrs, 0);
+                    // A timeout of 1 ms is the smallest that lets a reply arrive; with 0 the ping
+                    // does not wait at all and every reply is TimedOut.
+                    var reply = ping.Send(addrs, 1);
                     if (reply.Status == IPStatus.Success)
                     {
                         ip[count++] = addrs;

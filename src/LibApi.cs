@@ -792,7 +792,7 @@ namespace LayoutDesigner2_SDK
             else
             {
                 object o = new object();
-                EditData2.get_item_object(GlobalData.EditInfo.rect, ref o);
+                EditData2.get_item_object(item, ref o);
                 StructData.StorageObjectItem tmp = (StructData.StorageObjectItem)o;
                 StructData.SOP_OBJECT_HEADER header = (StructData.SOP_OBJECT_HEADER)tmp.header_data;
                 angle_org = (int)header.ObjectAngle;
@@ -926,7 +926,7 @@ namespace LayoutDesigner2_SDK
             else
             {
                 object o = new object();
-                EditData2.get_item_object(GlobalData.EditInfo.rect, ref o);
+                EditData2.get_item_object(item, ref o);
                 StructData.StorageObjectItem tmp = (StructData.StorageObjectItem)o;
                 StructData.SOP_OBJECT_HEADER header = (StructData.SOP_OBJECT_HEADER)tmp.header_data;
                 angle_org = (int)header.ObjectAngle;
@@ -1034,7 +1034,7 @@ namespace LayoutDesigner2_SDK
             else
             {
                 object o = new object();
-                EditData2.get_item_object(GlobalData.EditInfo.rect, ref o);
+                EditData2.get_item_object(item, ref o);
                 StructData.StorageObjectItem tmp = (StructData.StorageObjectItem)o;
                 StructData.SOP_OBJECT_HEADER header = (StructData.SOP_OBJECT_HEADER)tmp.header_data;
                 angle_org = (int)header.ObjectAngle;
@@ -1218,7 +1218,7 @@ namespace LayoutDesigner2_SDK
             else
             {
                 object o = new object();
-                EditData2.get_item_object(GlobalData.EditInfo.rect, ref o);
+                EditData2.get_item_object(item, ref o);
                 StructData.StorageObjectItem tmp = (StructData.StorageObjectItem)o;
                 StructData.SOP_OBJECT_HEADER header = (StructData.SOP_OBJECT_HEADER)tmp.header_data;
                 angle_org = (int)header.ObjectAngle;
@@ -1735,7 +1735,7 @@ namespace LayoutDesigner2_SDK
             else
             {
                 object o = new object();
-                EditData2.get_item_object(GlobalData.EditInfo.rect, ref o);
+                EditData2.get_item_object(item, ref o);
                 StructData.StorageObjectItem tmp = (StructData.StorageObjectItem)o;
                 StructData.SOP_OBJECT_HEADER header = (StructData.SOP_OBJECT_HEADER)tmp.header_data;
                 angle_org = (int)header.ObjectAngle;
@@ -2099,7 +2099,7 @@ namespace LayoutDesigner2_SDK
             else
             {
                 object o = new object();
-                EditData2.get_item_object(GlobalData.EditInfo.rect, ref o);
+                EditData2.get_item_object(item, ref o);
                 StructData.StorageObjectItem tmp = (StructData.StorageObjectItem)o;
                 StructData.SOP_OBJECT_HEADER header = (StructData.SOP_OBJECT_HEADER)tmp.header_data;
                 angle_org = (int)header.ObjectAngle;
@@ -2454,7 +2454,7 @@ namespace LayoutDesigner2_SDK
             else
             {
                 object o = new object();
-                EditData2.get_item_object(GlobalData.EditInfo.rect, ref o);
+                EditData2.get_item_object(item, ref o);
                 StructData.StorageObjectItem tmp = (StructData.StorageObjectItem)o;
                 StructData.SOP_OBJECT_HEADER header = (StructData.SOP_OBJECT_HEADER)tmp.header_data;
                 angle_org = (int)header.ObjectAngle;
@@ -2757,7 +2757,7 @@ namespace LayoutDesigner2_SDK
             else
             {
                 object o = new object();
-                EditData2.get_item_object(GlobalData.EditInfo.rect, ref o);
+                EditData2.get_item_object(item, ref o);
                 StructData.StorageObjectItem tmp = (StructData.StorageObjectItem)o;
                 StructData.SOP_OBJECT_HEADER header = (StructData.SOP_OBJECT_HEADER)tmp.header_data;
                 angle_org = (int)header.ObjectAngle;
@@ -3039,9 +3039,8 @@ namespace LayoutDesigner2_SDK
 
             try
             {
-                // A single DocMacro instance is reused and added once per command. Every list
-                // entry is therefore the same reference, holding the values of the last command
-                // written.
+                // A single DocMacro variable is reused and added once per command. DocMacro is a
+                // value type, so each list entry is a copy holding its own command.
                 dm = new LayoutDesigner2_SDK.StructData.DocMacro();
 
                 GlobalData.CommandInfo.compo_name = item;

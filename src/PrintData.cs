@@ -375,11 +375,11 @@ namespace LayoutDesigner2_SDK
 
                     if (GlobalData.EditInfo.compress_print == (byte)Define.CheckBoxState.Checked)
                     {
-                        Compress.CompressBitmapSybedor(bitmap.Width, bitmap.Height, bitmap_size, g_bitmap, ref header_data, ref dots_data_num);
+                        Compress.CompressBitmapDatecs(bitmap.Width, bitmap.Height, bitmap_size, g_bitmap, ref header_data, ref dots_data_num);
                     }
                     else
                     {
-                        Compress.NormalBitmapSybedor(bitmap.Width, bitmap.Height, bitmap_size, g_bitmap, ref header_data, ref dots_data_num);
+                        Compress.NormalBitmapDatecs(bitmap.Width, bitmap.Height, bitmap_size, g_bitmap, ref header_data, ref dots_data_num);
                     }
                 }
 

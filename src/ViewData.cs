@@ -1919,7 +1919,7 @@ namespace LayoutDesigner2_SDK
 				FontData.GetPrinterStringBitmapSize(num6, (int) sop_object2.WidthZoom, (int) sop_object2.HeightZoom, sop_object2.Text, ref num3, ref num4, bold, italic, underline);
 				// The two branches send different bytes: 1D 54 versus 1B 54 for direction, and the
 				// ESC 4 / ESC 5 and GS ! bytes only on the non-DATECS path.
-				if (PrintData.isDATECS())
+				if (PrintData.isSYBEDOR())
 				{
 					if (num5 == 0)
 					{
