@@ -6,4 +6,4 @@ cd "$(dirname "$0")"
 dotnet build examples/Example.csproj
 dotnet build tests/LabelSdk.Tests.csproj
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
-xvfb-run -a mono "$runner" tests/bin/Debug/net48/LabelSdk.Tests.dll -parallel none "$@"
+xvfb-run -a mono "$runner" tests/bin/Debug/net48/LabelSdk.Tests.dll -parallel none -noshadow "$@"
