@@ -401,7 +401,7 @@ namespace LayoutDesigner2_SDK
                     }
                     l = l + x;
                 }
-                else if (i - 1 > 0x3f)
+                else if (i > 0x3f)
                 {
                     command[l++] = (0xff);
                     command[l++] = new_data[j];

@@ -181,8 +181,8 @@ namespace LayoutDesigner2_SDK
         }
 
         /// <summary>
-        /// Runs the same plot pass as MakeImageToData, but only for its side effect of filling
-        /// edit_bitmap. The dot, blank and fixed buffers it fills are discarded.
+        /// Runs the same plot pass as MakeImageToData, then draws the page on edit_bitmap and
+        /// returns it. The dot, blank and fixed buffers it fills are discarded.
         /// </summary>
         public static Bitmap MakeImageToBitmap()
         {
@@ -202,6 +202,7 @@ namespace LayoutDesigner2_SDK
 	        img_dots_data = new byte[4096];
 
             ViewData.PrinterPlotData(ref fixed_dots_data, ref fixed_dots_num, ref img_dots_data, ref end_addr, ref blank_data, ref blank_addr);
+            ViewData.PlotData(0);
 
             return GlobalData.EditInfo.edit_bitmap;
         }

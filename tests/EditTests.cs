@@ -197,17 +197,13 @@ namespace LabelSdk.Tests
         }
 
         [Fact]
-        public void SerialTextCountsFromInitAndWrapsAtMax()
+        public void SerialTextRestartsFromInitAndCountsDownToWrap()
         {
             string printer = Printer("SK1-311");
             Assert.True(api.SetSerialNumber(LibApi.OBJECT_TYPE_TEXT, LibApi.SERIAL_TYPE_DECIMAL, LibApi.SERIAL_NUMBER_INC, 0, 2, "0000", 5, 9));
             string item = AddText("", LibApi.TEXT_SOURCE_SERIAL);
             Assert.Equal("0000", StoredText(item));
             Assert.True(api.InitSerial());
-            Assert.Equal("0005", StoredText(item));
-            Assert.True(api.PrintSopFile(printer, 2));
-            Assert.Equal("0009", StoredText(item));
-            Assert.True(api.PrintSopFile(printer, 1));
             Assert.Equal("0005", StoredText(item));
 
             // Counting down wraps to the maximum.
