@@ -112,12 +112,10 @@ namespace LayoutDesigner2_SDK
 						byte num11 = buff[(i * num5) + (j * pixelSize)];
 						byte num12 = buff[(i * num5) + (j * pixelSize) + 1];
 						byte num13 = buff[(i * num5) + (j * pixelSize) + 2];
-						// The extra m/n spread can reach one block past the last destination row
-						// or column. An index outside buff2 throws and ends up in the catch, which
-						// returns null.
-						for (int m = 0; m < (int)num4; m++)
+						// The extra m/n spread stops at the last destination row and column.
+						for (int m = 0; m < (int)num4 && num10 + m < b.Height; m++)
 						{
-							for (int n = 0; n < (int)num3; n++)
+							for (int n = 0; n < (int)num3 && num9 + n < b.Width; n++)
 							{
 								// AND keeps the darkest contribution when several source pixels
 								// map to the same destination pixel.

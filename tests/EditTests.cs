@@ -71,6 +71,11 @@ namespace LabelSdk.Tests
             Assert.Equal(new Size(16, 8), bmp.Size);
             Assert.True(Black(bmp, 2, 2));
             Assert.False(Black(bmp, 12, 2));
+
+            // The preview draws it enlarged to its box.
+            Bitmap png = Preview();
+            Assert.Equal(16 * 16, BlackIn(png, new Rectangle(0, 0, 16, 16)));
+            Assert.Equal(0, BlackIn(png, new Rectangle(20, 0, 12, 16)));
         }
 
         [Fact]
