@@ -16,13 +16,10 @@ namespace LayoutDesigner2_SDK
 	public static class FontData
 	{
 		private const string GLYPH_FONT_NAME = "DejaVu Sans Mono";
-		private const int DEFAULT_CELL = 24;		// font A
 		private const float ITALIC_SLOPE = 0.15f;	// horizontal dots per row for the italic shear
 		private const int INK_THRESHOLD = 128;		// average RGB below this counts as ink
 		private const int SUPERSAMPLE_PIXELS = 96;	// canvas pixels wanted per cell height
 
-		private static Encoding printerEncoding = null;
-		private static bool printerEncodingChecked = false;
 		private static FontFamily glyphFamily = null;
 
 		/// <summary>
@@ -39,7 +36,6 @@ namespace LayoutDesigner2_SDK
 			string[] chars;
 			int[] bytes;
 
-			NormalizeCell(ref cell, ref widthZoom, ref heightZoom);
 			SplitText(text, out chars, out bytes);
 			width = CountHalfCells(bytes) * (cell / 2) * widthZoom;
 			height = cell * heightZoom;
@@ -62,7 +58,6 @@ namespace LayoutDesigner2_SDK
 			{
 				return null;
 			}
-			NormalizeCell(ref cell, ref widthZoom, ref heightZoom);
 			SplitText(text, out chars, out bytes);
 			GetPrinterStringBitmapSize(cell, widthZoom, heightZoom, text, ref width, ref height, bold, italic, underline);
 			if ((width <= 0) || (height <= 0))
@@ -155,23 +150,6 @@ namespace LayoutDesigner2_SDK
 			return InkToBitmap(ink, width, height);
 		}
 
-		// Zooms below 1 count as 1; a cell below 2 dots counts as font A.
-		private static void NormalizeCell(ref int cell, ref int widthZoom, ref int heightZoom)
-		{
-			if (cell < 2)
-			{
-				cell = DEFAULT_CELL;
-			}
-			if (widthZoom < 1)
-			{
-				widthZoom = 1;
-			}
-			if (heightZoom < 1)
-			{
-				heightZoom = 1;
-			}
-		}
-
 		// Canvas resolution factor: enough for about 96 canvas pixels per cell height at the
 		// smaller zoom, at most 8.
 		private static int GetSupersample(int cell, int widthZoom, int heightZoom)
@@ -181,73 +159,20 @@ namespace LayoutDesigner2_SDK
 			return Math.Max(1, Math.Min(8, ss));
 		}
 
-		// Splits the text into the characters the printer receives, each with its byte count in
-		// Shift_JIS (the encoding of the print commands). Characters Shift_JIS cannot encode
-		// become one '?' byte, as with the encoder's replacement. The text is encoded one
-		// character at a time because Mono's Shift_JIS encoder throws on surrogate pairs in
-		// GetBytes(string); a surrogate pair becomes a single '?' here.
+		// Splits the text into its characters, each with its byte count in Shift_JIS (the
+		// encoding of the print commands): 1 for a one-byte character, 2 for a two-byte one.
 		private static void SplitText(string text, out string[] chars, out int[] bytes)
 		{
-			if (string.IsNullOrEmpty(text))
-			{
-				chars = new string[0];
-				bytes = new int[0];
-				return;
-			}
-			string[] workChars = new string[text.Length];
-			int[] workBytes = new int[text.Length];
-			int count = 0;
-			Encoding enc = GetPrinterEncoding();
-			for (int i = 0; i < text.Length; i++)
-			{
-				string s = text.Substring(i, 1);
-				int len;
-				if (char.IsSurrogate(text[i]))
-				{
-					if (char.IsSurrogatePair(text, i))
-					{
-						i++;
-					}
-					s = "?";
-					len = 1;
-				}
-				else if (enc != null)
-				{
-					try
-					{
-						byte[] data = enc.GetBytes(s);
-						len = (data.Length == 2) ? 2 : 1;
-						if ((data.Length == 1) || ((data.Length == 2) && IsLeadByte(data[0])))
-						{
-							s = enc.GetString(data);
-						}
-						else
-						{
-							s = "?";
-							len = 1;
-						}
-					}
-					catch (Exception)
-					{
-						s = "?";
-						len = 1;
-					}
-				}
-				else
-				{
-					// Without a Shift_JIS encoding, ASCII and half-width katakana count as one
-					// byte and everything else as two.
-					char c = text[i];
-					len = ((c < 0x80) || ((c >= 0xff61) && (c <= 0xff9f))) ? 1 : 2;
-				}
-				workChars[count] = s;
-				workBytes[count] = len;
-				count++;
-			}
+			Encoding enc = Encoding.GetEncoding("Shift_JIS");
+			int count = string.IsNullOrEmpty(text) ? 0 : text.Length;
+
 			chars = new string[count];
 			bytes = new int[count];
-			Array.Copy(workChars, chars, count);
-			Array.Copy(workBytes, bytes, count);
+			for (int i = 0; i < count; i++)
+			{
+				chars[i] = text.Substring(i, 1);
+				bytes[i] = (enc.GetBytes(chars[i]).Length == 2) ? 2 : 1;
+			}
 		}
 
 		// Total width of the text in half cells (= its byte count in Shift_JIS).
@@ -259,29 +184,6 @@ namespace LayoutDesigner2_SDK
 				total += n;
 			}
 			return total;
-		}
-
-		private static Encoding GetPrinterEncoding()
-		{
-			if (!printerEncodingChecked)
-			{
-				printerEncodingChecked = true;
-				try
-				{
-					printerEncoding = Encoding.GetEncoding("Shift_JIS");
-				}
-				catch (Exception)
-				{
-					printerEncoding = null;
-				}
-			}
-			return printerEncoding;
-		}
-
-		// Shift_JIS lead bytes of two-byte characters.
-		private static bool IsLeadByte(byte b)
-		{
-			return ((b >= 0x81) && (b <= 0x9f)) || ((b >= 0xe0) && (b <= 0xfc));
 		}
 
 		private static FontFamily GetGlyphFamily()
