@@ -78,16 +78,7 @@ namespace SaneiBarcodeLibrary
         public Bitmap DrawUpca(string data)
         {
             // UPC-A is EAN-13 with a leading 0. 11 digits (check digit added) or 12.
-            if (!IsDigits(data) || (data.Length != 11 && data.Length != 12))
-            {
-                return null;
-            }
-            string hri = data;
-            if (data.Length == 11)
-            {
-                hri = data + CheckDigit(data);
-            }
-            return Draw1D(new EAN13Writer(), "0" + data, hri);
+            return DrawEan(new EAN13Writer(), "0", data, 12);
         }
 
         public Bitmap DrawUpce(string data)
@@ -116,31 +107,29 @@ namespace SaneiBarcodeLibrary
         public Bitmap DrawJan13(string data)
         {
             // 12 digits (check digit added) or 13.
-            if (!IsDigits(data) || (data.Length != 12 && data.Length != 13))
-            {
-                return null;
-            }
-            string hri = data;
-            if (data.Length == 12)
-            {
-                hri = data + CheckDigit(data);
-            }
-            return Draw1D(new EAN13Writer(), data, hri);
+            return DrawEan(new EAN13Writer(), "", data, 13);
         }
 
         public Bitmap DrawJan8(string data)
         {
             // 7 digits (check digit added) or 8.
-            if (!IsDigits(data) || (data.Length != 7 && data.Length != 8))
+            return DrawEan(new EAN8Writer(), "", data, 8);
+        }
+
+        // digits long with its check digit, or one shorter without it; the HRI text shows the
+        // check digit either way.
+        private Bitmap DrawEan(OneDimensionalCodeWriter writer, string prefix, string data, int digits)
+        {
+            if (!IsDigits(data) || (data.Length != digits - 1 && data.Length != digits))
             {
                 return null;
             }
             string hri = data;
-            if (data.Length == 7)
+            if (data.Length == digits - 1)
             {
                 hri = data + CheckDigit(data);
             }
-            return Draw1D(new EAN8Writer(), data, hri);
+            return Draw1D(writer, prefix + data, hri);
         }
 
         public Bitmap DrawCode39(string data)
