@@ -29,15 +29,17 @@ namespace LayoutDesigner2_SDK
                 IPInterfaceProperties ip = inf.GetIPProperties();
                 name = inf.Name;
                 adaptor_table[i] = name;
-                // An interface with no unicast address gets a null slot, which keeps the two
-                // tables aligned by index.
-                if (ip.UnicastAddresses.Count > 0)
+                // The first IPv4 address is kept, since the subnet scan builds IPv4 addresses from
+                // it. An interface with none gets a null slot, which keeps the two tables aligned
+                // by index.
+                ip_table[i] = null;
+                foreach (UnicastIPAddressInformation ua in ip.UnicastAddresses)
                 {
-                    ip_table[i] = ip.UnicastAddresses[0].Address;
-                }
-                else
-                {
-                    ip_table[i] = null;
+                    if (ua.Address.AddressFamily == AddressFamily.InterNetwork)
+                    {
+                        ip_table[i] = ua.Address;
+                        break;
+                    }
                 }
                 i++;
             }
@@ -85,6 +87,7 @@ namespace LayoutDesigner2_SDK
                     continue;
                 }
             }
+            ping.Dispose();
             return (count);
         }
 

@@ -782,8 +782,8 @@ namespace LayoutDesigner2_SDK
 
 
             // The same rule applies in every Set*Data method: an empty name issues a new name and
-            // adds the object, and any other name edits the existing one. angle_org stays 0 for
-            // new objects.
+            // adds the object, any other name edits the existing one, and a name that does not
+            // exist is an error. angle_org stays 0 for new objects.
             if (item == "")
             {
                 EditData2.LineNameIssu(ref item);
@@ -792,7 +792,11 @@ namespace LayoutDesigner2_SDK
             else
             {
                 object o = new object();
-                EditData2.get_item_object(item, ref o);
+                if (!EditData2.get_item_object(item, ref o))
+                {
+                    ResultErrorCode = ERROR_CODE_LINE_OBJECT_SET;
+                    return result;
+                }
                 StructData.StorageObjectItem tmp = (StructData.StorageObjectItem)o;
                 StructData.SOP_OBJECT_HEADER header = (StructData.SOP_OBJECT_HEADER)tmp.header_data;
                 angle_org = (int)header.ObjectAngle;
@@ -926,7 +930,11 @@ namespace LayoutDesigner2_SDK
             else
             {
                 object o = new object();
-                EditData2.get_item_object(item, ref o);
+                if (!EditData2.get_item_object(item, ref o))
+                {
+                    ResultErrorCode = ERROR_CODE_RECT_OBJECT_SET;
+                    return result;
+                }
                 StructData.StorageObjectItem tmp = (StructData.StorageObjectItem)o;
                 StructData.SOP_OBJECT_HEADER header = (StructData.SOP_OBJECT_HEADER)tmp.header_data;
                 angle_org = (int)header.ObjectAngle;
@@ -1034,7 +1042,11 @@ namespace LayoutDesigner2_SDK
             else
             {
                 object o = new object();
-                EditData2.get_item_object(item, ref o);
+                if (!EditData2.get_item_object(item, ref o))
+                {
+                    ResultErrorCode = ERROR_CODE_FILL_OBJECT_SET;
+                    return result;
+                }
                 StructData.StorageObjectItem tmp = (StructData.StorageObjectItem)o;
                 StructData.SOP_OBJECT_HEADER header = (StructData.SOP_OBJECT_HEADER)tmp.header_data;
                 angle_org = (int)header.ObjectAngle;
@@ -1218,7 +1230,12 @@ namespace LayoutDesigner2_SDK
             else
             {
                 object o = new object();
-                EditData2.get_item_object(item, ref o);
+                if (!EditData2.get_item_object(item, ref o))
+                {
+                    bmp.Dispose();
+                    ResultErrorCode = ERROR_CODE_IMAGE_OBJECT_SET;
+                    return result;
+                }
                 StructData.StorageObjectItem tmp = (StructData.StorageObjectItem)o;
                 StructData.SOP_OBJECT_HEADER header = (StructData.SOP_OBJECT_HEADER)tmp.header_data;
                 angle_org = (int)header.ObjectAngle;
@@ -1247,6 +1264,7 @@ namespace LayoutDesigner2_SDK
 
             byte[] data = new byte[h];
             ViewData.GetBitmap(bmp, w, ref data);
+            bmp.Dispose();
 
             GlobalData.ImageInfo.original_data = data;
 
@@ -1627,16 +1645,16 @@ namespace LayoutDesigner2_SDK
                     BarcodeWidth = barcode.BarWidth - 1;
                 }
 
-                // The result is clamped to 0 … n, where n is the length of the width-name table
-                // for the current language and printer path. A stored value outside the range is
-                // reported at the nearest end rather than failing.
+                // The result is clamped to 0 … n - 1, where n is the length of the width-name
+                // table for the current language and printer path. A stored value outside the range
+                // is reported at the nearest end rather than failing.
                 if (BarcodeWidth < 0)
                 {
                     BarcodeWidth = 0;
                 }
-                else if (BarcodeWidth > n)
+                else if (BarcodeWidth > n - 1)
                 {
-                    BarcodeWidth = n;
+                    BarcodeWidth = n - 1;
                 }
 
                 HriPos = barcode.HriLocate;
@@ -1735,7 +1753,11 @@ namespace LayoutDesigner2_SDK
             else
             {
                 object o = new object();
-                EditData2.get_item_object(item, ref o);
+                if (!EditData2.get_item_object(item, ref o))
+                {
+                    ResultErrorCode = ERROR_CODE_BARCODE_1D_OBJECT_SET;
+                    return result;
+                }
                 StructData.StorageObjectItem tmp = (StructData.StorageObjectItem)o;
                 StructData.SOP_OBJECT_HEADER header = (StructData.SOP_OBJECT_HEADER)tmp.header_data;
                 angle_org = (int)header.ObjectAngle;
@@ -2099,7 +2121,11 @@ namespace LayoutDesigner2_SDK
             else
             {
                 object o = new object();
-                EditData2.get_item_object(item, ref o);
+                if (!EditData2.get_item_object(item, ref o))
+                {
+                    ResultErrorCode = ERROR_CODE_BARCODE_2D_OBJECT_SET;
+                    return result;
+                }
                 StructData.StorageObjectItem tmp = (StructData.StorageObjectItem)o;
                 StructData.SOP_OBJECT_HEADER header = (StructData.SOP_OBJECT_HEADER)tmp.header_data;
                 angle_org = (int)header.ObjectAngle;
@@ -2454,7 +2480,11 @@ namespace LayoutDesigner2_SDK
             else
             {
                 object o = new object();
-                EditData2.get_item_object(item, ref o);
+                if (!EditData2.get_item_object(item, ref o))
+                {
+                    ResultErrorCode = ERROR_CODE_TEXT_OBJECT_SET;
+                    return result;
+                }
                 StructData.StorageObjectItem tmp = (StructData.StorageObjectItem)o;
                 StructData.SOP_OBJECT_HEADER header = (StructData.SOP_OBJECT_HEADER)tmp.header_data;
                 angle_org = (int)header.ObjectAngle;
@@ -2757,7 +2787,11 @@ namespace LayoutDesigner2_SDK
             else
             {
                 object o = new object();
-                EditData2.get_item_object(item, ref o);
+                if (!EditData2.get_item_object(item, ref o))
+                {
+                    ResultErrorCode = ERROR_CODE_PTEXT_OBJECT_SET;
+                    return result;
+                }
                 StructData.StorageObjectItem tmp = (StructData.StorageObjectItem)o;
                 StructData.SOP_OBJECT_HEADER header = (StructData.SOP_OBJECT_HEADER)tmp.header_data;
                 angle_org = (int)header.ObjectAngle;

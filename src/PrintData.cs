@@ -505,10 +505,12 @@ namespace LayoutDesigner2_SDK
             g.DrawImage(orgBitmap, 0, 0, orgBitmap.Width, orgBitmap.Height);
 
             Bitmap bitmap = new Bitmap(whiteBitmap);
+            g.Dispose();
             whiteBitmap.Dispose();
             orgBitmap.Dispose();
 
             bitmap.Save(file, System.Drawing.Imaging.ImageFormat.Bmp);
+            bitmap.Dispose();
 
             return (true);
         }
@@ -651,9 +653,9 @@ namespace LayoutDesigner2_SDK
 			        error++;
 		        }
 	        }
-	        // After the loops run out, read_len holds the last read, even if that reply did not
-	        // start with 0x5f. Only its length is checked here.
-	        if( read_len  < 2 )
+	        // After the loops run out without a reply that starts with 0x5f, bReady is still set
+	        // and the query fails.
+	        if( bReady || read_len  < 2 )
 	        {
 		        return(false);
 	        }
@@ -732,7 +734,7 @@ namespace LayoutDesigner2_SDK
 			        error++;
 		        }
 	        }
-	        if( read_len  < 1 )
+	        if( bReady || read_len  < 1 )
 	        {
 		        return(false);
 	        }
@@ -1029,10 +1031,8 @@ namespace LayoutDesigner2_SDK
             }
             header_data[dots_data_num++] = 0x00;  // NUL
             
-            // The send result is ignored, and this method reports true whenever sel is valid.
-            SelectData.SendBytesToPrinter(szPrinterName, header_data, dots_data_num);
-
-            return (true);
+            // The result is that of the send.
+            return SelectData.SendBytesToPrinter(szPrinterName, header_data, dots_data_num);
         }
 
         //--------------------------------------------------------------------------
@@ -1064,11 +1064,11 @@ namespace LayoutDesigner2_SDK
             // that the substring exists.
             string work = GlobalData.UsePrinterName.Substring(6, 3);
 
-            // An error is shown when the driver code is in this group and the paper setting is an
-            // SYBEDOR model. The SANEI group below works the same way.
+            // An error is shown when the driver code is in this group and the paper setting is not
+            // an SYBEDOR model. The SANEI group below works the same way.
             if( work == "SK1" || work == "SK4" || work == "BL2" || work == "SD3" || work == "SM4" || work == "SK5" )
             {
-                if( isSYBEDOR() )
+                if( !isSYBEDOR() )
                 {
                     if (GlobalData.SelectLang == "ja-JP")
                     {
@@ -1085,7 +1085,7 @@ namespace LayoutDesigner2_SDK
             }
             else if( work == "SM1" || work == "BLM" || work == "SM2" || work == "SM3" )
             {
-                if( isSANEI() )
+                if( !isSANEI() )
                 {
                     if (GlobalData.SelectLang == "ja-JP")
                     {

@@ -15,7 +15,7 @@ namespace LayoutDesigner2_SDK
 
 	public static class ViewData
 	{
-		private const string RULER_FONT = "Ariel";
+		private const string RULER_FONT = "Arial";
 		private const int DT_TOP = 0;
 		private const int DT_LEFT = 0;
 		private const int DT_CENTER = 1;
@@ -131,6 +131,10 @@ namespace LayoutDesigner2_SDK
 				Marshal.Copy(buff2, 0, data2.Scan0, buff2.Length);
 				b.UnlockBits(data2);
 				bitmap.UnlockBits(data);
+				if (bitmap != original)
+				{
+					bitmap.Dispose();
+				}
 			}
 			catch
 			{
@@ -206,6 +210,7 @@ namespace LayoutDesigner2_SDK
 				{
 					GlobalData.MouseUI.back_image.DrawLine(pen, j, 0, j, GlobalData.EditInfo.zoom_screen.Y - 1);
 				}
+				pen.Dispose();
 				// Writes back the flag it just tested, so grid_view keeps its current value either
 				// way.
 				GlobalData.ConfigInfo.grid_view = true;
@@ -294,6 +299,7 @@ namespace LayoutDesigner2_SDK
 			}
 			GlobalData.MouseUI.rule_x_picture.Refresh();
 			GlobalData.MouseUI.rule_y_picture.Refresh();
+			font.Dispose();
 		}
 
 		/// <summary>
@@ -1280,6 +1286,7 @@ namespace LayoutDesigner2_SDK
 			// unrotated corner.
 			SelectRectView2(sop_object.ObjectName, image, x, y, num3, num4, angle);
 			bitmap.Dispose();
+			bitmapb.Dispose();
 		}
 
 		// フォント名から、フォントの存在チェック
@@ -1559,9 +1566,10 @@ namespace LayoutDesigner2_SDK
 					}
 					bitmap.UnlockBits(data);
 					SelectRectView2(sop_object.ObjectName, image, x, y, bitmap.Width, bitmap.Height, angle);
-					brush2.Dispose();
-					brush.Dispose();
+					bitmap.Dispose();
 				}
+				brush2.Dispose();
+				brush.Dispose();
 			}
 		}
 

@@ -146,6 +146,10 @@ namespace LabelSdk.Tests
             Assert.True(api.GetRectData(item, ref rect, ref width, ref type, ref angle));
             Assert.Equal(new[] { 4, LibApi.OBJECT_ANGLE90 }, new[] { width, angle });
             Assert.Equal(new Rectangle(130, 70, 20, 80), rect);
+            // A name that does not exist is the type's error, not an exception.
+            string none = "nothing";
+            Assert.False(api.SetRectData(ref none, new Rectangle(100, 100, 80, 20), 1, 0, LibApi.OBJECT_ANGLE0));
+            Assert.Equal(LibApi.ERROR_CODE_RECT_OBJECT_SET, api.ResultErrorCode);
 
             string[] list = new string[4];
             int count = 0;
