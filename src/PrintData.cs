@@ -655,7 +655,7 @@ namespace LayoutDesigner2_SDK
 	        }
 	        // After the loops run out without a reply that starts with 0x5f, bReady is still set
 	        // and the query fails.
-	        if( bReady || read_len  < 2 )
+	        if( bReady )
 	        {
 		        return(false);
 	        }
@@ -734,7 +734,7 @@ namespace LayoutDesigner2_SDK
 			        error++;
 		        }
 	        }
-	        if( bReady || read_len  < 1 )
+	        if( bReady )
 	        {
 		        return(false);
 	        }
