@@ -39,10 +39,8 @@ namespace LayoutDesigner2_SDK
 		/// </summary>
 		public static unsafe Color GetPixel(BitmapData _img, int x, int y)
 		{
-			byte* numPtr = (byte*)_img.Scan0 + (x * 3 + _img.Stride * y);
-			byte num = numPtr[0];
-			byte num2 = numPtr[1];
-			return Color.FromArgb((int)numPtr[2], (int)num2, (int)num);
+			byte* pixel = (byte*)_img.Scan0 + (x * 3 + _img.Stride * y);
+			return Color.FromArgb(pixel[2], pixel[1], pixel[0]);
 		}
 
 		/// <summary>
@@ -72,65 +70,65 @@ namespace LayoutDesigner2_SDK
 		/// </summary>
 		public static Bitmap ResizeBitmap(Bitmap original, int width, int height)
 		{
-			Bitmap b;
+			Bitmap resized;
 			try
 			{
 				Bitmap bitmap = To32bppArgb(original);
-				b = new Bitmap(width, height, PixelFormat.Format32bppArgb);
+				resized = new Bitmap(width, height, PixelFormat.Format32bppArgb);
 				int pixelSize = 4;
-				BitmapData data = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
+				BitmapData src_data = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
 				// Sized as Width*Height*4, which matches the 32bpp stride because each row is a
 				// multiple of 4 bytes. The indexing below depends on that.
-				byte[] buff = new byte[data.Width * data.Height * pixelSize];
-				Marshal.Copy(data.Scan0, buff, 0, buff.Length);
+				byte[] src_buff = new byte[src_data.Width * src_data.Height * pixelSize];
+				Marshal.Copy(src_data.Scan0, src_buff, 0, src_buff.Length);
 				// The destination is locked as 32bppRgb over a 32bppArgb bitmap. The alpha byte of
 				// every pixel stays 0xff from the fill below, so the output is opaque.
-				BitmapData data2 = b.LockBits(new Rectangle(0, 0, b.Width, b.Height), ImageLockMode.ReadWrite, PixelFormat.Format32bppRgb);
-				byte[] buff2 = new byte[data2.Width * data2.Height * pixelSize];
-				// Source-to-destination ratios. For example, 100 px scaled to 50 px gives num =
+				BitmapData dst_data = resized.LockBits(new Rectangle(0, 0, resized.Width, resized.Height), ImageLockMode.ReadWrite, PixelFormat.Format32bppRgb);
+				byte[] dst_buff = new byte[dst_data.Width * dst_data.Height * pixelSize];
+				// Source-to-destination ratios. For example, 100 px scaled to 50 px gives scale_x =
 				// 2.0, so source column 10 lands on destination column 5.
-				double num = ((double)bitmap.Width) / ((double)b.Width);
-				double num2 = ((double)bitmap.Height) / ((double)b.Height);
+				double scale_x = (double)bitmap.Width / resized.Width;
+				double scale_y = (double)bitmap.Height / resized.Height;
 				// How many destination columns each source pixel covers. It is 1 when the size is
 				// unchanged, otherwise dest/src + 1, which overlaps neighbours so no gap is left.
 				// For example, 50 to 200 gives 4 + 1 = 5.
-				double num3 = (num == 1.0) ? ((double)1.0) : ((((double)b.Width) / ((double)bitmap.Width)) + 1.0);
-				double num4 = (num2 == 1.0) ? ((double)1.0) : ((((double)b.Height) / ((double)bitmap.Height)) + 1.0);
-				int num5 = bitmap.Width * pixelSize;
-				int num6 = b.Width * pixelSize;
+				double spread_x = (scale_x == 1.0) ? 1.0 : ((double)resized.Width / bitmap.Width) + 1.0;
+				double spread_y = (scale_y == 1.0) ? 1.0 : ((double)resized.Height / bitmap.Height) + 1.0;
+				int src_stride = bitmap.Width * pixelSize;
+				int dst_stride = resized.Width * pixelSize;
 				// Start every channel at white (0xff) so the AND below can only darken a pixel.
-				for (int k = 0; k < buff2.Length; k++)
+				for (int k = 0; k < dst_buff.Length; k++)
 				{
-					buff2[k] = 0xff;
+					dst_buff[k] = 0xff;
 				}
-				for (int i = 0; i < data.Height; i++)
+				for (int i = 0; i < src_data.Height; i++)
 				{
-					for (int j = 0; j < data.Width; j++)
+					for (int j = 0; j < src_data.Width; j++)
 					{
-						int num9 = (int)(j / num);
-						int num10 = (int)(i / num2);
-						byte num11 = buff[(i * num5) + (j * pixelSize)];
-						byte num12 = buff[(i * num5) + (j * pixelSize) + 1];
-						byte num13 = buff[(i * num5) + (j * pixelSize) + 2];
+						int dst_x = (int)(j / scale_x);
+						int dst_y = (int)(i / scale_y);
+						byte blue = src_buff[(i * src_stride) + (j * pixelSize)];
+						byte green = src_buff[(i * src_stride) + (j * pixelSize) + 1];
+						byte red = src_buff[(i * src_stride) + (j * pixelSize) + 2];
 						// The extra m/n spread stops at the last destination row and column.
-						for (int m = 0; m < (int)num4 && num10 + m < b.Height; m++)
+						for (int m = 0; m < (int)spread_y && dst_y + m < resized.Height; m++)
 						{
-							for (int n = 0; n < (int)num3 && num9 + n < b.Width; n++)
+							for (int n = 0; n < (int)spread_x && dst_x + n < resized.Width; n++)
 							{
 								// AND keeps the darkest contribution when several source pixels
 								// map to the same destination pixel.
-								buff2[((num10 + m) * num6) + ((num9 + n) * pixelSize)] = (byte)(buff2[((num10 + m) * num6) + ((num9 + n) * pixelSize)] & num11);
-								buff2[((num10 + m) * num6) + ((num9 + n) * pixelSize) + 1] = (byte)(buff2[((num10 + m) * num6) + ((num9 + n) * pixelSize) + 1] & num12);
-								buff2[((num10 + m) * num6) + ((num9 + n) * pixelSize) + 2] = (byte)(buff2[((num10 + m) * num6) + ((num9 + n) * pixelSize) + 2] & num13);
+								dst_buff[((dst_y + m) * dst_stride) + ((dst_x + n) * pixelSize)] &= blue;
+								dst_buff[((dst_y + m) * dst_stride) + ((dst_x + n) * pixelSize) + 1] &= green;
+								dst_buff[((dst_y + m) * dst_stride) + ((dst_x + n) * pixelSize) + 2] &= red;
 							}
 						}
 					}
 				}
 				// Unlocking order does not matter here, but both buffers must be copied back
 				// before UnlockBits or the writes are lost.
-				Marshal.Copy(buff2, 0, data2.Scan0, buff2.Length);
-				b.UnlockBits(data2);
-				bitmap.UnlockBits(data);
+				Marshal.Copy(dst_buff, 0, dst_data.Scan0, dst_buff.Length);
+				resized.UnlockBits(dst_data);
+				bitmap.UnlockBits(src_data);
 				if (bitmap != original)
 				{
 					bitmap.Dispose();
@@ -140,7 +138,7 @@ namespace LayoutDesigner2_SDK
 			{
 				return null;
 			}
-			return b;
+			return resized;
 		}
 
 		/// <summary>
@@ -200,13 +198,13 @@ namespace LayoutDesigner2_SDK
 				// Grid spacing in zoomed pixels. For example, grid 10 at zoom 150 gives 15. A
 				// result of 0 would make the loops below never advance, so grid*zoom must be at
 				// least 100.
-				int num = (GlobalData.ConfigInfo.grid * ((int)GlobalData.HeaderInfo.Zoom)) / 100;
+				int grid_step = (GlobalData.ConfigInfo.grid * ((int)GlobalData.HeaderInfo.Zoom)) / 100;
 				pen.DashStyle = DashStyle.Dash;
-				for (int i = num; i < GlobalData.EditInfo.zoom_screen.Y; i += num)
+				for (int i = grid_step; i < GlobalData.EditInfo.zoom_screen.Y; i += grid_step)
 				{
 					GlobalData.MouseUI.back_image.DrawLine(pen, 0, i, GlobalData.EditInfo.zoom_screen.X - 1, i);
 				}
-				for (int j = num; j < GlobalData.EditInfo.zoom_screen.X; j += num)
+				for (int j = grid_step; j < GlobalData.EditInfo.zoom_screen.X; j += grid_step)
 				{
 					GlobalData.MouseUI.back_image.DrawLine(pen, j, 0, j, GlobalData.EditInfo.zoom_screen.Y - 1);
 				}
@@ -228,73 +226,66 @@ namespace LayoutDesigner2_SDK
 		/// </summary>
 		public static void RuleOut(int off_x, int off_y)
 		{
-			int num3;
-			int num4;
+			int pos;
 			Font font = new Font(RULER_FONT, 7f);
 			GlobalData.MouseUI.rule_x_scroll += off_x;
 			GlobalData.MouseUI.rule_y_scroll += off_y;
 			// The tick lengths split the ruler thickness in thirds: short ticks start at two
 			// thirds, medium ticks at one third, and long ticks cover the full depth.
-			int num = GlobalData.MouseUI.rule_y_picture.Width / 3;
-			int num2 = GlobalData.MouseUI.rule_x_picture.Height / 3;
-			int y = GlobalData.MouseUI.rule_y_picture.Width - num;
-			int num6 = GlobalData.MouseUI.rule_x_picture.Height - num2;
-			int num7 = GlobalData.MouseUI.rule_y_picture.Width - (num * 2);
-			int num8 = GlobalData.MouseUI.rule_x_picture.Height - (num2 * 2);
+			int y_third = GlobalData.MouseUI.rule_y_picture.Width / 3;
+			int x_third = GlobalData.MouseUI.rule_x_picture.Height / 3;
+			int y_short_start = GlobalData.MouseUI.rule_y_picture.Width - y_third;
+			int x_short_start = GlobalData.MouseUI.rule_x_picture.Height - x_third;
+			int y_medium_start = GlobalData.MouseUI.rule_y_picture.Width - (y_third * 2);
+			int x_medium_start = GlobalData.MouseUI.rule_x_picture.Height - (x_third * 2);
 			GlobalData.MouseUI.rule_y.Clear(Color.White);
-			int rule_y_scroll = GlobalData.MouseUI.rule_y_scroll;
 			// The vertical ruler walks absolute positions from the scroll offset, so labels follow
 			// the scrolled page.
-			for (int i = rule_y_scroll; i < (((int)(GlobalData.HeaderInfo.PageHeight * GlobalData.HeaderInfo.Zoom) / 100) + GlobalData.MouseUI.rule_y_scroll); i++)
+			for (int i = GlobalData.MouseUI.rule_y_scroll; i < (((int)(GlobalData.HeaderInfo.PageHeight * GlobalData.HeaderInfo.Zoom) / 100) + GlobalData.MouseUI.rule_y_scroll); i++)
 			{
-				num4 = i - GlobalData.MouseUI.rule_y_scroll;
-				num3 = i;
+				pos = i - GlobalData.MouseUI.rule_y_scroll;
 				// Tick steps of 80, 40 and 8 page units scaled by zoom. At zoom 100 a label
 				// appears every 80 px, with medium ticks every 40 and short ticks every 8. Zoom
 				// below 13 makes the short step 0, and the modulo then throws.
-				int num9 = (int)(80 * GlobalData.HeaderInfo.Zoom) / 100;
-				int num10 = (int)(40 * GlobalData.HeaderInfo.Zoom) / 100;
-				int num11 = (int)(8 * GlobalData.HeaderInfo.Zoom) / 100;
-				if ((num3 % num9) == 0)
+				int label_step = (int)(80 * GlobalData.HeaderInfo.Zoom) / 100;
+				int medium_step = (int)(40 * GlobalData.HeaderInfo.Zoom) / 100;
+				int short_step = (int)(8 * GlobalData.HeaderInfo.Zoom) / 100;
+				if ((i % label_step) == 0)
 				{
-					GlobalData.MouseUI.rule_y.DrawLine(Pens.Black, 0, num4, GlobalData.MouseUI.rule_y_picture.Width - 1, num4);
+					GlobalData.MouseUI.rule_y.DrawLine(Pens.Black, 0, pos, GlobalData.MouseUI.rule_y_picture.Width - 1, pos);
 					// The label counts major ticks, so 160 at zoom 100 prints "2".
-					int num12 = num3 / num9;
-					GlobalData.MouseUI.rule_y.DrawString(num12.ToString(), font, Brushes.Black, 0f, (float)num4);
+					GlobalData.MouseUI.rule_y.DrawString((i / label_step).ToString(), font, Brushes.Black, 0f, pos);
 				}
-				else if ((num3 % num10) == 0)
+				else if ((i % medium_step) == 0)
 				{
-					GlobalData.MouseUI.rule_y.DrawLine(Pens.Black, num7, num4, GlobalData.MouseUI.rule_y_picture.Width - 1, num4);
+					GlobalData.MouseUI.rule_y.DrawLine(Pens.Black, y_medium_start, pos, GlobalData.MouseUI.rule_y_picture.Width - 1, pos);
 				}
-				else if ((num3 % num11) == 0)
+				else if ((i % short_step) == 0)
 				{
-					GlobalData.MouseUI.rule_y.DrawLine(Pens.Black, y, num4, GlobalData.MouseUI.rule_y_picture.Width - 1, num4);
+					GlobalData.MouseUI.rule_y.DrawLine(Pens.Black, y_short_start, pos, GlobalData.MouseUI.rule_y_picture.Width - 1, pos);
 				}
 			}
 			GlobalData.MouseUI.rule_x.Clear(Color.White);
-			int num13 = 0;
 			// The horizontal ruler always starts at 0 and subtracts the scroll offset, unlike the
 			// vertical one. Positions scrolled off the left are drawn at negative x and clipped.
-			for (int j = num13; j < ((int)(GlobalData.HeaderInfo.PageWidth * GlobalData.HeaderInfo.Zoom) / 100); j++)
+			for (int j = 0; j < ((int)(GlobalData.HeaderInfo.PageWidth * GlobalData.HeaderInfo.Zoom) / 100); j++)
 			{
-				num4 = j - GlobalData.MouseUI.rule_x_scroll;
-				num3 = j;
-				int num14 = (int)(80 * GlobalData.HeaderInfo.Zoom) / 100;
-				int num15 = (int)(40 * GlobalData.HeaderInfo.Zoom) / 100;
-				int num16 = (int)(8 * GlobalData.HeaderInfo.Zoom) / 100;
-				if ((num3 % num14) == 0)
+				pos = j - GlobalData.MouseUI.rule_x_scroll;
+				int label_step = (int)(80 * GlobalData.HeaderInfo.Zoom) / 100;
+				int medium_step = (int)(40 * GlobalData.HeaderInfo.Zoom) / 100;
+				int short_step = (int)(8 * GlobalData.HeaderInfo.Zoom) / 100;
+				if ((j % label_step) == 0)
 				{
-					GlobalData.MouseUI.rule_x.DrawLine(Pens.Black, num4, 0, num4, GlobalData.MouseUI.rule_x_picture.Height - 1);
-					int num17 = num3 / num14;
-					GlobalData.MouseUI.rule_x.DrawString(num17.ToString(), font, Brushes.Black, (float)num4, 0f);
+					GlobalData.MouseUI.rule_x.DrawLine(Pens.Black, pos, 0, pos, GlobalData.MouseUI.rule_x_picture.Height - 1);
+					GlobalData.MouseUI.rule_x.DrawString((j / label_step).ToString(), font, Brushes.Black, pos, 0f);
 				}
-				else if ((num3 % num15) == 0)
+				else if ((j % medium_step) == 0)
 				{
-					GlobalData.MouseUI.rule_x.DrawLine(Pens.Black, num4, num8, num4, GlobalData.MouseUI.rule_x_picture.Height - 1);
+					GlobalData.MouseUI.rule_x.DrawLine(Pens.Black, pos, x_medium_start, pos, GlobalData.MouseUI.rule_x_picture.Height - 1);
 				}
-				else if ((num3 % num16) == 0)
+				else if ((j % short_step) == 0)
 				{
-					GlobalData.MouseUI.rule_x.DrawLine(Pens.Black, num4, num6, num4, GlobalData.MouseUI.rule_x_picture.Height - 1);
+					GlobalData.MouseUI.rule_x.DrawLine(Pens.Black, pos, x_short_start, pos, GlobalData.MouseUI.rule_x_picture.Height - 1);
 				}
 			}
 			GlobalData.MouseUI.rule_x_picture.Refresh();
@@ -395,8 +386,8 @@ namespace LayoutDesigner2_SDK
 			Marshal.Copy(data.Scan0, sourceData, 0, sourceData.Length);
 			sourceImage.UnlockBits(data);
 			Bitmap bitmap = new Bitmap(width, height, PixelFormat.Format1bppIndexed);
-			BitmapData data3 = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.WriteOnly, bitmap.PixelFormat);
-			byte[] buffer2 = new byte[data3.Stride * data3.Height];
+			BitmapData mono_data = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.WriteOnly, bitmap.PixelFormat);
+			byte[] mono_buff = new byte[mono_data.Stride * mono_data.Height];
 			for (int i = 0; i < height; i++)
 			{
 				for (int j = 0; j < width; j++)
@@ -406,19 +397,18 @@ namespace LayoutDesigner2_SDK
 					byte B = sourceData[((i * width) + j) * 4 + 0];
 					// Integer luminance with weights 77/150/29 that sum to 256, so >>8 gives
 					// 0..255. For example, pure red gives 255*77>>8 = 76.
-					int num6 = (((R * 0x4d) + (G * 150)) + (B * 0x1d)) >> 8;
-					if (threshold <= num6)
+					int luminance = (((R * 77) + (G * 150)) + (B * 29)) >> 8;
+					if (threshold <= luminance)
 					{
 						// One bit per pixel, most significant bit first. Pixel j is bit 7-(j&7) of
 						// byte j>>3 in its row, and rows are Stride bytes apart.
-						int index = (j >> 3) + (data3.Stride * i);
-						buffer2[index] |= (byte)(0x80 >> (j & 7));
+						int index = (j >> 3) + (mono_data.Stride * i);
+						mono_buff[index] |= (byte)(0x80 >> (j & 7));
 					}
 				}
 			}
-			IntPtr scan0 = data3.Scan0;
-			Marshal.Copy(buffer2, 0, scan0, buffer2.Length);
-			bitmap.UnlockBits(data3);
+			Marshal.Copy(mono_buff, 0, mono_data.Scan0, mono_buff.Length);
+			bitmap.UnlockBits(mono_data);
 			return bitmap;
 		}
 
@@ -448,8 +438,8 @@ namespace LayoutDesigner2_SDK
 			sourceImage.UnlockBits(data);
 			
 			Bitmap bitmap = new Bitmap(w, h, PixelFormat.Format1bppIndexed);
-			BitmapData data3 = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.WriteOnly, bitmap.PixelFormat);
-			byte[] buffer2 = new byte[data3.Stride * data3.Height];
+			BitmapData mono_data = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.WriteOnly, bitmap.PixelFormat);
+			byte[] mono_buff = new byte[mono_data.Stride * mono_data.Height];
 			
 			for (int i = 0; i < h; i++)
 			{
@@ -458,20 +448,19 @@ namespace LayoutDesigner2_SDK
 					byte R = sourceData[((i * w) + j) * 4 + 2];
 					byte G = sourceData[((i * w) + j) * 4 + 1];
 					byte B = sourceData[((i * w) + j) * 4 + 0];
-					int num6 = ((R * 77) + (G * 150)) + (B * 29);
-					num6 >>= 8;
+					int luminance = ((R * 77) + (G * 150)) + (B * 29);
+					luminance >>= 8;
 					// Cut-off for this cell is matrix*range + 8. The +8 keeps pure black (0)
 					// always black, even at the lowest matrix level.
-					if ((matrix[(i % 4) * 4 + (j % 4)] * range + 8) <= num6)
+					if ((matrix[(i % 4) * 4 + (j % 4)] * range + 8) <= luminance)
 					{
-						int index = (j >> 3) + (data3.Stride * i);
-						buffer2[index] |= (byte)(0x80 >> (j & 7));
+						int index = (j >> 3) + (mono_data.Stride * i);
+						mono_buff[index] |= (byte)(0x80 >> (j & 7));
 					}
 				}
 			}
-			IntPtr scan0 = data3.Scan0;
-			Marshal.Copy(buffer2, 0, scan0, buffer2.Length);
-			bitmap.UnlockBits(data3);
+			Marshal.Copy(mono_buff, 0, mono_data.Scan0, mono_buff.Length);
+			bitmap.UnlockBits(mono_data);
 			return bitmap;
 		}
 
@@ -492,18 +481,18 @@ namespace LayoutDesigner2_SDK
 
 			// Accumulated error, indexed [x,y]. New int arrays are already zero, so the loop below
 			// only restates that.
-			int[,] glayColor = new int[width, height];
+			int[,] error = new int[width, height];
 			for (int y = 0; y < height; y++)
 			{
 				for (int x = 0; x < width; x++)
 				{
-					glayColor[x,y] = 0;
+					error[x,y] = 0;
 				}
 			}
 			
 			Bitmap bitmap = new Bitmap(width, height, PixelFormat.Format1bppIndexed);
-			BitmapData data3 = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.WriteOnly, bitmap.PixelFormat);
-			byte[] buffer2 = new byte[data3.Stride * data3.Height];
+			BitmapData mono_data = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.WriteOnly, bitmap.PixelFormat);
+			byte[] mono_buff = new byte[mono_data.Stride * mono_data.Height];
 			
 			for (int i = 0; i < height; i++)
 			{
@@ -512,48 +501,47 @@ namespace LayoutDesigner2_SDK
 					byte R = sourceData[((i * width) + j) * 4 + 2];
 					byte G = sourceData[((i * width) + j) * 4 + 1];
 					byte B = sourceData[((i * width) + j) * 4 + 0];
-					int num6 = ((R * 77) + (G * 150)) + (B * 29);
-					num6 >>= 8;
-					num6 += glayColor[j,i];
+					int luminance = ((R * 77) + (G * 150)) + (B * 29);
+					luminance >>= 8;
+					luminance += error[j,i];
 
 					// Compares against 2*threshold, so threshold 128 puts the split at 256, above
 					// any plain luminance value. A pixel can only turn white once enough error has
 					// built up.
-					if (num6 >= threshold * 2)
+					if (luminance >= threshold * 2)
 					{
-						int index = (j >> 3) + (data3.Stride * i);
-						buffer2[index] |= (byte)(0x80 >> (j & 7));
+						int index = (j >> 3) + (mono_data.Stride * i);
+						mono_buff[index] |= (byte)(0x80 >> (j & 7));
 						// On white, the output value is subtracted so the remaining error can go
 						// negative and darken the neighbours.
-						num6 -= threshold * 2;
+						luminance -= threshold * 2;
 					}
 					
-					pixel = num6;
+					pixel = luminance;
 					if ((j + 1) < width)
 					{
 						// Error only flows to pixels not yet visited: right, below-left, below and
 						// below-right. Bounds checks drop any share that would fall off the image.
 						// The int casts truncate, so a small part of the error is lost.
-						glayColor[j+1,i] += (int)(pixel / 16 * 7);
+						error[j+1,i] += (int)(pixel / 16 * 7);
 					}
 					
 					if ((i + 1) < height)
 					{
-						glayColor[j,i+1] += (int)(pixel / 16 * 5);
+						error[j,i+1] += (int)(pixel / 16 * 5);
 						if ((j - 1) >= 0)
 						{
-							glayColor[j-1,i+1] += (int)(pixel / 16 * 3);
+							error[j-1,i+1] += (int)(pixel / 16 * 3);
 						}
 						if ((j + 1) < width)
 						{
-							glayColor[j+1,i+1] += (int)(pixel / 16 * 1);
+							error[j+1,i+1] += (int)(pixel / 16 * 1);
 						}
 					}
 				}
 			}
-			IntPtr scan0 = data3.Scan0;
-			Marshal.Copy(buffer2, 0, scan0, buffer2.Length);
-			bitmap.UnlockBits(data3);
+			Marshal.Copy(mono_buff, 0, mono_data.Scan0, mono_buff.Length);
+			bitmap.UnlockBits(mono_data);
 			return bitmap;
 		}
 
@@ -647,7 +635,7 @@ namespace LayoutDesigner2_SDK
 			{
 				style |= FontStyle.Regular;
 			}
-			return new Font(fontname, (float) point, style, GraphicsUnit.Point, (byte) charset);
+			return new Font(fontname, point, style, GraphicsUnit.Point, (byte) charset);
 		}
 
 		/// <summary>
@@ -689,20 +677,19 @@ namespace LayoutDesigner2_SDK
 			{
 				for (int x = 0; x < (line_size * 8); x += 8)
 				{
-					byte num3;
-					byte num = num3 = 0;
-					for (int i = num3; i < 8; i++)
+					byte bits = 0;
+					for (int i = 0; i < 8; i++)
 					{
 						if ((x + i) < bmp.Width)
 						{
 							Color pixel = bmp.GetPixel(x + i, y);
 							if (pixel.ToArgb() != Color.Black.ToArgb())
 							{
-								num = (byte) (num | (0x80 >> i));
+								bits = (byte) (bits | (0x80 >> i));
 							}
 						}
 					}
-					data[index++] = num;
+					data[index++] = bits;
 				}
 			}
 			return true;
@@ -826,7 +813,6 @@ namespace LayoutDesigner2_SDK
 		{
 			byte[] start_doc_macro = new byte[1024];
 			byte[] work2 = new byte[2048];
-			byte[] work3 = new byte[2048];
 			byte[] end_doc_macro = new byte[1024];
 			PlotData(1);
 			
@@ -1026,31 +1012,31 @@ namespace LayoutDesigner2_SDK
 			{
 				image = GlobalData.EditInfo.print_image;
 			}
-			int num	= (int) sop_object.ObjectStartX;
-			int num2 = (int) sop_object.ObjectStartY;
-			int num3 = (int) sop_object.ObjectEndX;
-			int num4 = (int) sop_object.ObjectEndY;
+			int sx	= (int) sop_object.ObjectStartX;
+			int sy = (int) sop_object.ObjectStartY;
+			int ex = (int) sop_object.ObjectEndX;
+			int ey = (int) sop_object.ObjectEndY;
 			int angle = (int) sop_object.ObjectAngle;
 			if (image == GlobalData.EditInfo.print_image)
 			{
-				num += GlobalData.EditInfo.offset.X;
-				num2 += GlobalData.EditInfo.offset.Y;
-				num3 += GlobalData.EditInfo.offset.X;
-				num4 += GlobalData.EditInfo.offset.Y;
+				sx += GlobalData.EditInfo.offset.X;
+				sy += GlobalData.EditInfo.offset.Y;
+				ex += GlobalData.EditInfo.offset.X;
+				ey += GlobalData.EditInfo.offset.Y;
 			}
-			int center_x = (num + num3) / 2;
-			int center_y = (num2 + num4) / 2;
-			num -= center_x;
-			num2 -= center_y;
-			num3 -= center_x;
-			num4 -= center_y;
-			Pen pen = new Pen(Color.Black, (float) sop_object2.LinwWidth);
+			int center_x = (sx + ex) / 2;
+			int center_y = (sy + ey) / 2;
+			sx -= center_x;
+			sy -= center_y;
+			ex -= center_x;
+			ey -= center_y;
+			Pen pen = new Pen(Color.Black, sop_object2.LinwWidth);
 			// LineType is cast straight to DashStyle, so stored values must match that enum (0
 			// solid, 1 dash, and so on).
-			pen.DashStyle = (DashStyle) ((int) sop_object2.LineType);
+			pen.DashStyle = (DashStyle) sop_object2.LineType;
 			pen.DashCap = DashCap.Flat;
 			SettingAngle(image, center_x, center_y, 0);
-			image.DrawLine(pen, num, num2, num3, num4);
+			image.DrawLine(pen, sx, sy, ex, ey);
 			image.ResetTransform();
 			// The selection line uses the unshifted coordinates, which is correct because it only
 			// ever draws on the edit canvas.
@@ -1077,22 +1063,22 @@ namespace LayoutDesigner2_SDK
 			}
 			int x = (int) sop_object.ObjectStartX;
 			int y = (int) sop_object.ObjectStartY;
-			int num3 = (int) sop_object.ObjectWidth;
-			int num4 = (int) sop_object.ObjectHeight;
+			int obj_width = (int) sop_object.ObjectWidth;
+			int obj_height = (int) sop_object.ObjectHeight;
 			int angle = (int) sop_object.ObjectAngle;
 			if (image == GlobalData.EditInfo.print_image)
 			{
 				x += GlobalData.EditInfo.offset.X;
 				y += GlobalData.EditInfo.offset.Y;
 			}
-			Pen pen = new Pen(Color.Black, (float) sop_object2.LinwWidth);
-			pen.DashStyle = (DashStyle) ((int) sop_object2.LineType);
+			Pen pen = new Pen(Color.Black, sop_object2.LinwWidth);
+			pen.DashStyle = (DashStyle) sop_object2.LineType;
 			pen.DashCap = DashCap.Flat;
-			SettingAngle(image, x + (num3 / 2), y + (num4 / 2), 0);
-			image.DrawRectangle(pen, -(num3 / 2), -(num4 / 2), num3, num4);
+			SettingAngle(image, x + (obj_width / 2), y + (obj_height / 2), 0);
+			image.DrawRectangle(pen, -(obj_width / 2), -(obj_height / 2), obj_width, obj_height);
 			image.ResetTransform();
 			// Rectangles are drawn unrotated. The stored angle is not applied.
-			SelectRectView2(sop_object.ObjectName, image, x, y, num3, num4, 0);
+			SelectRectView2(sop_object.ObjectName, image, x, y, obj_width, obj_height, 0);
 			pen.Dispose();
 		}
 
@@ -1123,8 +1109,8 @@ namespace LayoutDesigner2_SDK
 			}
 			int x = (int) sop_object.ObjectStartX;
 			int y = (int) sop_object.ObjectStartY;
-			int num3 = (int) sop_object.ObjectWidth;
-			int num4 = (int) sop_object.ObjectHeight;
+			int obj_width = (int) sop_object.ObjectWidth;
+			int obj_height = (int) sop_object.ObjectHeight;
 			int angle = (int) sop_object.ObjectAngle;
 			// For quarter turns, the stored box is swapped to its rotated footprint before
 			// drawing.
@@ -1133,13 +1119,13 @@ namespace LayoutDesigner2_SDK
 				Rectangle rectangle = new Rectangle();
 				rectangle.X = x;
 				rectangle.Y = y;
-				rectangle.Width = num3;
-				rectangle.Height = num4;
+				rectangle.Width = obj_width;
+				rectangle.Height = obj_height;
 				EditData2.RectRotate(ref rectangle, 1);
 				x = rectangle.X;
 				y = rectangle.Y;
-				num3 = rectangle.Width;
-				num4 = rectangle.Height;
+				obj_width = rectangle.Width;
+				obj_height = rectangle.Height;
 			}
 			if (image == GlobalData.EditInfo.print_image)
 			{
@@ -1148,17 +1134,17 @@ namespace LayoutDesigner2_SDK
 			}
 			if (sop_object2.FillColor == 0)
 			{
-				SettingAngle(image, x + (num3 / 2), y + (num4 / 2), angle);
-				image.FillRectangle(Brushes.Black, -(num3 / 2), -(num4 / 2), num3, num4);
+				SettingAngle(image, x + (obj_width / 2), y + (obj_height / 2), angle);
+				image.FillRectangle(Brushes.Black, -(obj_width / 2), -(obj_height / 2), obj_width, obj_height);
 				image.ResetTransform();
-				SelectRectView2(sop_object.ObjectName, image, x, y, num3, num4, angle);
+				SelectRectView2(sop_object.ObjectName, image, x, y, obj_width, obj_height, angle);
 			}
 			else if (sop_object2.FillColor == 1)
 			{
-				SettingAngle(image, x + (num3 / 2), y + (num4 / 2), angle);
-				image.FillRectangle(Brushes.White, -(num3 / 2), -(num4 / 2), num3, num4);
+				SettingAngle(image, x + (obj_width / 2), y + (obj_height / 2), angle);
+				image.FillRectangle(Brushes.White, -(obj_width / 2), -(obj_height / 2), obj_width, obj_height);
 				image.ResetTransform();
-				SelectRectView2(sop_object.ObjectName, image, x, y, num3, num4, angle);
+				SelectRectView2(sop_object.ObjectName, image, x, y, obj_width, obj_height, angle);
 			}
 			else if (sop_object2.FillColor == 2)  /* 白黒反転 */
 			{
@@ -1179,8 +1165,8 @@ namespace LayoutDesigner2_SDK
 				imageAttr.SetRemapTable(mapArray);
 				dest_x = x;
 				dest_y = y;
-				width = num3;
-				height = num4;
+				width = obj_width;
+				height = obj_height;
 				SettingAngle(image, dest_x + (width / 2), dest_y + (height / 2), angle);
 				// Reads from the same bitmap the Graphics draws on. The source rectangle is taken
 				// without the rotation applied.
@@ -1202,8 +1188,8 @@ namespace LayoutDesigner2_SDK
 			StructData.SOP_OBJECT_IMAGE sop_object2 = (StructData.SOP_OBJECT_IMAGE) obj_item.variable_data;
 			int x = (int) sop_object.ObjectStartX;
 			int y = (int) sop_object.ObjectStartY;
-			int num3 = (int) sop_object.ObjectWidth;
-			int num4 = (int) sop_object.ObjectHeight;
+			int obj_width = (int) sop_object.ObjectWidth;
+			int obj_height = (int) sop_object.ObjectHeight;
 			int angle = (int) sop_object.ObjectAngle;
 			int movement = 0;
 			if (select == 0)
@@ -1232,15 +1218,15 @@ namespace LayoutDesigner2_SDK
 			{
 				movement = 1;
 			}
-			Rectangle rectangle = new Rectangle(x, y, num3, num4);
+			Rectangle rectangle = new Rectangle(x, y, obj_width, obj_height);
 			// Keeps the unrotated corner, because the per-pixel plotting below rotates around it
 			// on its own.
 			Rectangle rectangle2 = rectangle;
 			EditData2.RectRotate(ref rectangle, movement);
 			x = rectangle.X;
 			y = rectangle.Y;
-			num3 = rectangle.Width;
-			num4 = rectangle.Height;
+			obj_width = rectangle.Width;
+			obj_height = rectangle.Height;
 			if (image == GlobalData.EditInfo.print_image)
 			{
 				x += GlobalData.EditInfo.offset.X;
@@ -1250,7 +1236,7 @@ namespace LayoutDesigner2_SDK
 			byte[] originalData = sop_object2.OriginalData;
 			SetBitmap(ref bitmapb, sop_object2.OriginalLineSize, originalData);
 			// ResizeBitmap returns null on failure, and LockBits below would then throw.
-			Bitmap bitmap = ResizeBitmap(bitmapb, num3, num4);
+			Bitmap bitmap = ResizeBitmap(bitmapb, obj_width, obj_height);
 			// Locks the 32bpp result as 24bpp so GetPixel can read 3-byte pixels.
 			BitmapData data = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
 			for (int i = 0; i < bitmap.Height; i++)
@@ -1284,7 +1270,7 @@ namespace LayoutDesigner2_SDK
 			bitmap.UnlockBits(data);
 			// The selection frame uses the rotated footprint, while the pixels are placed from the
 			// unrotated corner.
-			SelectRectView2(sop_object.ObjectName, image, x, y, num3, num4, angle);
+			SelectRectView2(sop_object.ObjectName, image, x, y, obj_width, obj_height, angle);
 			bitmap.Dispose();
 			bitmapb.Dispose();
 		}
@@ -1319,8 +1305,8 @@ namespace LayoutDesigner2_SDK
 			StructData.SOP_OBJECT_TEXT sop_object2 = (StructData.SOP_OBJECT_TEXT) obj_item.variable_data;
 			int x = (int) sop_object.ObjectStartX;
 			int y = (int) sop_object.ObjectStartY;
-			int num3 = (int) sop_object.ObjectWidth;
-			int num4 = (int) sop_object.ObjectHeight;
+			int obj_width = (int) sop_object.ObjectWidth;
+			int obj_height = (int) sop_object.ObjectHeight;
 			int angle = (int) sop_object.ObjectAngle;
 			string text = "";
 			if (select == 0)
@@ -1350,12 +1336,12 @@ namespace LayoutDesigner2_SDK
 				{
 					movement = 1;
 				}
-				Rectangle rectangle = new Rectangle(x, y, num3, num4);
+				Rectangle rectangle = new Rectangle(x, y, obj_width, obj_height);
 				EditData2.RectRotate(ref rectangle, movement);
 				x = rectangle.X;
 				y = rectangle.Y;
-				num3 = rectangle.Width;
-				num4 = rectangle.Height;
+				obj_width = rectangle.Width;
+				obj_height = rectangle.Height;
 			}
 			if (image == GlobalData.EditInfo.print_image)
 			{
@@ -1414,15 +1400,15 @@ namespace LayoutDesigner2_SDK
 					break;
 			}
 			SolidBrush brush = new SolidBrush(Color.Black);
-			SettingAngle(image, x + (num3 / 2), y + (num4 / 2), angle);
+			SettingAngle(image, x + (obj_width / 2), y + (obj_height / 2), angle);
 			// The layout box is centred on the rotation origin, so the text rotates about the
 			// middle of its box.
-			RectangleF layoutRectangle = new RectangleF((float) (-num3 / 2), (float) (-num4 / 2), (float) num3, (float) num4);
+			RectangleF layoutRectangle = new RectangleF((float) (-obj_width / 2), (float) (-obj_height / 2), (float) obj_width, (float) obj_height);
 			image.TextRenderingHint = TextRenderingHint.SingleBitPerPixel;
 
 			image.DrawString(text, font, brush, layoutRectangle, format);
 			image.ResetTransform();
-			SelectRectView2(sop_object.ObjectName, image, x, y, num3, num4, angle);
+			SelectRectView2(sop_object.ObjectName, image, x, y, obj_width, obj_height, angle);
 			format.Dispose();
 			brush.Dispose();
 			font.Dispose();
@@ -1439,8 +1425,8 @@ namespace LayoutDesigner2_SDK
 			StructData.SOP_OBJECT_TEXT_PRINTER sop_object2 = (StructData.SOP_OBJECT_TEXT_PRINTER) obj_item.variable_data;
 			int x = (int) sop_object.ObjectStartX;
 			int y = (int) sop_object.ObjectStartY;
-			int num3 = (int) sop_object.ObjectWidth;
-			int num4 = (int) sop_object.ObjectHeight;
+			int obj_width = (int) sop_object.ObjectWidth;
+			int obj_height = (int) sop_object.ObjectHeight;
 			int angle = (int) sop_object.ObjectAngle;
 			int movement = 0;
 			string text = "";
@@ -1472,13 +1458,13 @@ namespace LayoutDesigner2_SDK
 			{
 				movement = 1;
 			}
-			Rectangle rectangle = new Rectangle(x, y, num3, num4);
+			Rectangle rectangle = new Rectangle(x, y, obj_width, obj_height);
 			Rectangle rectangle2 = rectangle;
 			EditData2.RectRotate(ref rectangle, movement);
 			x = rectangle.X;
 			y = rectangle.Y;
-			num3 = rectangle.Width;
-			num4 = rectangle.Height;
+			obj_width = rectangle.Width;
+			obj_height = rectangle.Height;
 			if (image == GlobalData.EditInfo.print_image)
 			{
 				x += GlobalData.EditInfo.offset.X;
@@ -1522,20 +1508,16 @@ namespace LayoutDesigner2_SDK
 			{
 				// 0x18 and 0x10 are the glyph cell sizes passed to FontData for printer fonts 0
 				// and 1.
-				int num5 = 0x18;
+				int cell_size = 0x18;
 				if (sop_object2.PrinterFont == 0)
 				{
-					num5 = 0x18;
+					cell_size = 0x18;
 				}
 				if (sop_object2.PrinterFont == 1)
 				{
-					num5 = 0x10;
+					cell_size = 0x10;
 				}
-				float num6 = ((float) num3) / ((float) sop_object2.WidthZoom);
-				float num7 = ((float) num4) / ((float) sop_object2.HeightZoom);
-				SolidBrush brush = new SolidBrush(Color.Black);
-				SolidBrush brush2 = new SolidBrush(Color.Green);
-				bitmap = FontData.DrawString(num5, (int) sop_object2.WidthZoom, (int) sop_object2.HeightZoom, text, bold, italic, underline);
+				bitmap = FontData.DrawString(cell_size, (int) sop_object2.WidthZoom, (int) sop_object2.HeightZoom, text, bold, italic, underline);
 				if (bitmap != null)
 				{
 					BitmapData data = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
@@ -1568,8 +1550,6 @@ namespace LayoutDesigner2_SDK
 					SelectRectView2(sop_object.ObjectName, image, x, y, bitmap.Width, bitmap.Height, angle);
 					bitmap.Dispose();
 				}
-				brush2.Dispose();
-				brush.Dispose();
 			}
 		}
 
@@ -1581,9 +1561,9 @@ namespace LayoutDesigner2_SDK
 			BarcodeAPI dllFromBarcodeImage = new BarcodeAPI();
 			int x = (int) sop_object.ObjectStartX;
 			int y = (int) sop_object.ObjectStartY;
-			int num3 = (int) sop_object.ObjectWidth;
-			int num4 = (int) sop_object.ObjectHeight;
-			int num5 = (int) sop_object.ObjectAngle;
+			int obj_width = (int) sop_object.ObjectWidth;
+			int obj_height = (int) sop_object.ObjectHeight;
+			int angle = (int) sop_object.ObjectAngle;
 			int movement = 0;
 			Bitmap bitmap = null;
 			if (select == 0)
@@ -1603,32 +1583,32 @@ namespace LayoutDesigner2_SDK
 				x += GlobalData.EditInfo.offset.X;
 				y += GlobalData.EditInfo.offset.Y;
 			}
-			if (num5 == 1)
+			if (angle == 1)
 			{
 				movement = 3;
 			}
-			else if (num5 == 2)
+			else if (angle == 2)
 			{
 				movement = 2;
 			}
-			else if (num5 == 3)
+			else if (angle == 3)
 			{
 				movement = 1;
 			}
-			Rectangle rectangle = new Rectangle(x, y, num3, num4);
+			Rectangle rectangle = new Rectangle(x, y, obj_width, obj_height);
 			Rectangle rectangle2 = rectangle;
 			EditData2.RectRotate(ref rectangle, movement);
 			x = rectangle.X;
 			y = rectangle.Y;
-			num3 = rectangle.Width;
-			num4 = rectangle.Height;
+			obj_width = rectangle.Width;
+			obj_height = rectangle.Height;
 			dllFromBarcodeImage.SetBarcodeWidth(sop_object2.BarWidth);
 			// The barcode library receives the height capped at 255.
-			if (num4 > 0xff)
+			if (obj_height > 0xff)
 			{
-				num4 = 0xff;
+				obj_height = 0xff;
 			}
-			dllFromBarcodeImage.SetBarcodeHeight(num4);
+			dllFromBarcodeImage.SetBarcodeHeight(obj_height);
 			dllFromBarcodeImage.SetHriSetting(sop_object2.HriLocate);
 			string barcodeData = sop_object2.BarcodeData;
 			if (sop_object2.BarcodeType == 4)
@@ -1679,7 +1659,7 @@ namespace LayoutDesigner2_SDK
 						// (0x1c) so the bars stay where they were.
 						if (GetPixel(data, j, i) == Color.FromArgb(0xff, 0, 0, 0))
 						{
-							if (num5 == 0)
+							if (angle == 0)
 							{
 								if ((sop_object2.HriLocate == 1) || (sop_object2.HriLocate == 3))
 								{
@@ -1690,7 +1670,7 @@ namespace LayoutDesigner2_SDK
 									image.FillRectangle(Brushes.Black, rectangle2.X + j, rectangle2.Y + i, 1, 1);
 								}
 							}
-							else if (num5 == 1)
+							else if (angle == 1)
 							{
 								if ((sop_object2.HriLocate == 2) || (sop_object2.HriLocate == 3))
 								{
@@ -1701,7 +1681,7 @@ namespace LayoutDesigner2_SDK
 									image.FillRectangle(Brushes.Black, rectangle2.X + ((bitmap.Height - i) - 1), rectangle2.Y + j, 1, 1);
 								}
 							}
-							else if (num5 == 2)
+							else if (angle == 2)
 							{
 								if ((sop_object2.HriLocate == 2) || (sop_object2.HriLocate == 3))
 								{
@@ -1724,7 +1704,7 @@ namespace LayoutDesigner2_SDK
 					}
 				}
 				bitmap.UnlockBits(data);
-				SelectRectView2(sop_object.ObjectName, image, x, y, num3, num4, num5);
+				SelectRectView2(sop_object.ObjectName, image, x, y, obj_width, obj_height, angle);
 				bitmap.Dispose();
 			}
 		}
@@ -1737,9 +1717,9 @@ namespace LayoutDesigner2_SDK
 			BarcodeAPI dllFromBarcodeImage = new BarcodeAPI();
 			int x = (int) sop_object.ObjectStartX;
 			int y = (int) sop_object.ObjectStartY;
-			int num3 = (int) sop_object.ObjectWidth;
-			int num4 = (int) sop_object.ObjectHeight;
-			int num5 = (int) sop_object.ObjectAngle;
+			int obj_width = (int) sop_object.ObjectWidth;
+			int obj_height = (int) sop_object.ObjectHeight;
+			int angle = (int) sop_object.ObjectAngle;
 			int movement = 0;
 			Pen pen;
 			Bitmap bitmap = null;
@@ -1760,25 +1740,25 @@ namespace LayoutDesigner2_SDK
 				x += GlobalData.EditInfo.offset.X;
 				y += GlobalData.EditInfo.offset.Y;
 			}
-			if (num5 == 1)
+			if (angle == 1)
 			{
 				movement = 3;
 			}
-			else if (num5 == 2)
+			else if (angle == 2)
 			{
 				movement = 2;
 			}
-			else if (num5 == 3)
+			else if (angle == 3)
 			{
 				movement = 1;
 			}
-			Rectangle rectangle = new Rectangle(x, y, num3, num4);
+			Rectangle rectangle = new Rectangle(x, y, obj_width, obj_height);
 			Rectangle rectangle2 = rectangle;
 			EditData2.RectRotate(ref rectangle, movement);
 			x = rectangle.X;
 			y = rectangle.Y;
-			num3 = rectangle.Width;
-			num4 = rectangle.Height;
+			obj_width = rectangle.Width;
+			obj_height = rectangle.Height;
 			// The stored cell size is zero-based and the library expects it one-based.
 			dllFromBarcodeImage.SetCellSize(sop_object2.CellSize + 1);
 			if (sop_object2.BarcodeType == 5)
@@ -1795,12 +1775,12 @@ namespace LayoutDesigner2_SDK
 			{
 				dllFromBarcodeImage.SetSymbolSize(sop_object2.SymbolSize);
 			}
-			dllFromBarcodeImage.SetBarcodeWidth(num3);
-			if (num4 > 0xff)
+			dllFromBarcodeImage.SetBarcodeWidth(obj_width);
+			if (obj_height > 0xff)
 			{
-				num4 = 0xff;
+				obj_height = 0xff;
 			}
-			dllFromBarcodeImage.SetBarcodeHeight(num4);
+			dllFromBarcodeImage.SetBarcodeHeight(obj_height);
 			string barcodeData = sop_object2.BarcodeData;
 			if (sop_object2.BarcodeType == 1)
 			{
@@ -1838,15 +1818,15 @@ namespace LayoutDesigner2_SDK
 					{
 						if (GetPixel(data, j, i) == Color.FromArgb(0xff, 0, 0, 0))
 						{
-							if (num5 == 0)
+							if (angle == 0)
 							{
 								image.FillRectangle(Brushes.Black, rectangle2.X + j, rectangle2.Y + i, 1, 1);
 							}
-							else if (num5 == 1)
+							else if (angle == 1)
 							{
 								image.FillRectangle(Brushes.Black, rectangle2.X + ((bitmap.Height - i) - 1), rectangle2.Y + j, 1, 1);
 							}
-							else if (num5 == 2)
+							else if (angle == 2)
 							{
 								image.FillRectangle(Brushes.Black, rectangle2.X + ((bitmap.Width - j) - 1), rectangle2.Y + ((bitmap.Height - i) - 1), 1, 1);
 							}
@@ -1858,7 +1838,7 @@ namespace LayoutDesigner2_SDK
 					}
 				}
 				bitmap.UnlockBits(data);
-				SelectRectView2(sop_object.ObjectName, image, x, y, num3, num4, num5);
+				SelectRectView2(sop_object.ObjectName, image, x, y, obj_width, obj_height, angle);
 				pen.Dispose();
 				bitmap.Dispose();
 			}
@@ -1893,17 +1873,17 @@ namespace LayoutDesigner2_SDK
 			}
 			int x = (int) sop_object.ObjectStartX + GlobalData.EditInfo.offset.X;
 			int y = (int) sop_object.ObjectStartY + GlobalData.EditInfo.offset.Y;
-			int num3 = (int) sop_object.ObjectWidth;
+			int obj_width = (int) sop_object.ObjectWidth;
 			// Adds 8 to the height before the bitmap size is measured.
-			int num4 = ((int) sop_object.ObjectHeight) + 8;
-			int num5 = (int) sop_object.ObjectAngle;
+			int obj_height = ((int) sop_object.ObjectHeight) + 8;
+			int angle = (int) sop_object.ObjectAngle;
 			if (((x > -1) && (x < GlobalData.HeaderInfo.PageWidth)) && ((y > -1) && (y < GlobalData.HeaderInfo.PageHeight)))
 			{
-				int num6;
+				int cell_size;
 				if (sop_object2.FontBold == 1)
 				{
 					// Bold widens the box by 8%. For example, 100 becomes 108.
-					num3 = (int) ((num3 * 1.08));
+					obj_width = (int) (obj_width * 1.08);
 					bold = true;
 				}
 				if (sop_object2.FontItalic == 1)
@@ -1916,18 +1896,18 @@ namespace LayoutDesigner2_SDK
 				}
 				if (sop_object2.PrinterFont == 0)
 				{
-					num6 = 0x18;
+					cell_size = 0x18;
 				}
 				else
 				{
-					num6 = 0x10;
+					cell_size = 0x10;
 				}
-				FontData.GetPrinterStringBitmapSize(num6, (int) sop_object2.WidthZoom, (int) sop_object2.HeightZoom, sop_object2.Text, ref num3, ref num4, bold, italic, underline);
+				FontData.GetPrinterStringBitmapSize(cell_size, (int) sop_object2.WidthZoom, (int) sop_object2.HeightZoom, sop_object2.Text, ref obj_width, ref obj_height, bold, italic, underline);
 				// The two branches send different bytes: 1D 54 versus 1B 54 for direction, and the
 				// ESC 4 / ESC 5 and GS ! bytes only on the non-DATECS path.
 				if (PrintData.isSYBEDOR())
 				{
-					if (num5 == 0)
+					if (angle == 0)
 					{
 						work[po++] = 0x1b;
 						work[po++] = 0x57;
@@ -1937,65 +1917,59 @@ namespace LayoutDesigner2_SDK
 						work[po++] = (byte) ((x >> 8) & 0xff);
 						work[po++] = (byte) (y & 0xff);
 						work[po++] = (byte) ((y >> 8) & 0xff);
-						work[po++] = (byte) (num3 & 0xff);
-						work[po++] = (byte) ((num3 >> 8) & 0xff);
-						work[po++] = (byte) (num4 & 0xff);
-						work[po++] = (byte) ((num4 >> 8) & 0xff);
+						work[po++] = (byte) (obj_width & 0xff);
+						work[po++] = (byte) ((obj_width >> 8) & 0xff);
+						work[po++] = (byte) (obj_height & 0xff);
+						work[po++] = (byte) ((obj_height >> 8) & 0xff);
 						work[po++] = 0x1d;
 						work[po++] = 0x54;
 						work[po++] = 0;
 					}
-					else if (num5 == 1)
+					else if (angle == 1)
 					{
 						work[po++] = 0x1b;
 						work[po++] = 0x57;
-						int num7 = x;
-						int num8 = y;
-						work[po++] = (byte) (num7 & 0xff);
-						work[po++] = (byte) ((num7 >> 8) & 0xff);
-						work[po++] = (byte) (num8 & 0xff);
-						work[po++] = (byte) ((num8 >> 8) & 0xff);
+						work[po++] = (byte) (x & 0xff);
+						work[po++] = (byte) ((x >> 8) & 0xff);
+						work[po++] = (byte) (y & 0xff);
+						work[po++] = (byte) ((y >> 8) & 0xff);
 						// For quarter turns, width and height are sent swapped.
-						work[po++] = (byte) (num4 & 0xff);
-						work[po++] = (byte) ((num4 >> 8) & 0xff);
-						work[po++] = (byte) (num3 & 0xff);
-						work[po++] = (byte) ((num3 >> 8) & 0xff);
+						work[po++] = (byte) (obj_height & 0xff);
+						work[po++] = (byte) ((obj_height >> 8) & 0xff);
+						work[po++] = (byte) (obj_width & 0xff);
+						work[po++] = (byte) ((obj_width >> 8) & 0xff);
 						work[po++] = 0x1d;
 						work[po++] = 0x54;
 						work[po++] = 3;
 					}
-					else if (num5 == 2)
+					else if (angle == 2)
 					{
 						work[po++] = 0x1b;
 						work[po++] = 0x57;
-						int num9 = x;
-						int num10 = y;
-						work[po++] = (byte) (num9 & 0xff);
-						work[po++] = (byte) ((num9 >> 8) & 0xff);
-						work[po++] = (byte) (num10 & 0xff);
-						work[po++] = (byte) ((num10 >> 8) & 0xff);
-						work[po++] = (byte) (num3 & 0xff);
-						work[po++] = (byte) ((num3 >> 8) & 0xff);
-						work[po++] = (byte) (num4 & 0xff);
-						work[po++] = (byte) ((num4 >> 8) & 0xff);
+						work[po++] = (byte) (x & 0xff);
+						work[po++] = (byte) ((x >> 8) & 0xff);
+						work[po++] = (byte) (y & 0xff);
+						work[po++] = (byte) ((y >> 8) & 0xff);
+						work[po++] = (byte) (obj_width & 0xff);
+						work[po++] = (byte) ((obj_width >> 8) & 0xff);
+						work[po++] = (byte) (obj_height & 0xff);
+						work[po++] = (byte) ((obj_height >> 8) & 0xff);
 						work[po++] = 0x1d;
 						work[po++] = 0x54;
 						work[po++] = 2;
 					}
-					else if (num5 == 3)
+					else if (angle == 3)
 					{
 						work[po++] = 0x1b;
 						work[po++] = 0x57;
-						int num11 = x;
-						int num12 = y;
-						work[po++] = (byte) (num11 & 0xff);
-						work[po++] = (byte) ((num11 >> 8) & 0xff);
-						work[po++] = (byte) (num12 & 0xff);
-						work[po++] = (byte) ((num12 >> 8) & 0xff);
-						work[po++] = (byte) (num4 & 0xff);
-						work[po++] = (byte) ((num4 >> 8) & 0xff);
-						work[po++] = (byte) (num3 & 0xff);
-						work[po++] = (byte) ((num3 >> 8) & 0xff);
+						work[po++] = (byte) (x & 0xff);
+						work[po++] = (byte) ((x >> 8) & 0xff);
+						work[po++] = (byte) (y & 0xff);
+						work[po++] = (byte) ((y >> 8) & 0xff);
+						work[po++] = (byte) (obj_height & 0xff);
+						work[po++] = (byte) ((obj_height >> 8) & 0xff);
+						work[po++] = (byte) (obj_width & 0xff);
+						work[po++] = (byte) ((obj_width >> 8) & 0xff);
 						work[po++] = 0x1d;
 						work[po++] = 0x54;
 						work[po++] = 1;
@@ -2054,9 +2028,9 @@ namespace LayoutDesigner2_SDK
 					if (sop_object2.FontUnderline == 1)
 					{
 						// Underline adds 16 to the height.
-						num4 += 0x10;
+						obj_height += 0x10;
 					}
-					if (num5 == 0)
+					if (angle == 0)
 					{
 						work[po++] = 0x1b;
 						work[po++] = 0x57;
@@ -2064,64 +2038,58 @@ namespace LayoutDesigner2_SDK
 						work[po++] = (byte) ((x >> 8) & 0xff);
 						work[po++] = (byte) (y & 0xff);
 						work[po++] = (byte) ((y >> 8) & 0xff);
-						work[po++] = (byte) (num3 & 0xff);
-						work[po++] = (byte) ((num3 >> 8) & 0xff);
-						work[po++] = (byte) (num4 & 0xff);
-						work[po++] = (byte) ((num4 >> 8) & 0xff);
+						work[po++] = (byte) (obj_width & 0xff);
+						work[po++] = (byte) ((obj_width >> 8) & 0xff);
+						work[po++] = (byte) (obj_height & 0xff);
+						work[po++] = (byte) ((obj_height >> 8) & 0xff);
 						work[po++] = 0x1b;
 						work[po++] = 0x54;
 						work[po++] = 0;
 					}
-					else if (num5 == 1)
+					else if (angle == 1)
 					{
 						work[po++] = 0x1b;
 						work[po++] = 0x57;
-						int num13 = x;
-						int num14 = y;
-						work[po++] = (byte) (num13 & 0xff);
-						work[po++] = (byte) ((num13 >> 8) & 0xff);
-						work[po++] = (byte) (num14 & 0xff);
-						work[po++] = (byte) ((num14 >> 8) & 0xff);
-						work[po++] = (byte) (num4 & 0xff);
-						work[po++] = (byte) ((num4 >> 8) & 0xff);
-						work[po++] = (byte) (num3 & 0xff);
-						work[po++] = (byte) ((num3 >> 8) & 0xff);
+						work[po++] = (byte) (x & 0xff);
+						work[po++] = (byte) ((x >> 8) & 0xff);
+						work[po++] = (byte) (y & 0xff);
+						work[po++] = (byte) ((y >> 8) & 0xff);
+						work[po++] = (byte) (obj_height & 0xff);
+						work[po++] = (byte) ((obj_height >> 8) & 0xff);
+						work[po++] = (byte) (obj_width & 0xff);
+						work[po++] = (byte) ((obj_width >> 8) & 0xff);
 						work[po++] = 0x1b;
 						work[po++] = 0x54;
 						work[po++] = 3;
 					}
-					else if (num5 == 2)
+					else if (angle == 2)
 					{
 						work[po++] = 0x1b;
 						work[po++] = 0x57;
-						int num15 = x;
-						int num16 = y;
-						work[po++] = (byte) (num15 & 0xff);
-						work[po++] = (byte) ((num15 >> 8) & 0xff);
-						work[po++] = (byte) (num16 & 0xff);
-						work[po++] = (byte) ((num16 >> 8) & 0xff);
-						work[po++] = (byte) (num3 & 0xff);
-						work[po++] = (byte) ((num3 >> 8) & 0xff);
-						work[po++] = (byte) (num4 & 0xff);
-						work[po++] = (byte) ((num4 >> 8) & 0xff);
+						work[po++] = (byte) (x & 0xff);
+						work[po++] = (byte) ((x >> 8) & 0xff);
+						work[po++] = (byte) (y & 0xff);
+						work[po++] = (byte) ((y >> 8) & 0xff);
+						work[po++] = (byte) (obj_width & 0xff);
+						work[po++] = (byte) ((obj_width >> 8) & 0xff);
+						work[po++] = (byte) (obj_height & 0xff);
+						work[po++] = (byte) ((obj_height >> 8) & 0xff);
 						work[po++] = 0x1b;
 						work[po++] = 0x54;
 						work[po++] = 2;
 					}
-					else if (num5 == 3)
+					else if (angle == 3)
 					{
 						work[po++] = 0x1b;
 						work[po++] = 0x57;
-						int num17 = x;
-						int num18 = y;
-						work[po++] = (byte) (num17 & 0xff);
-						work[po++] = (byte) ((num17 >> 8) & 0xff);
-						work[po++] = (byte) (num18 & 0xff);
-						work[po++] = (byte) ((num18 >> 8) & 0xff);
-						work[po++] = (byte) (num4 & 0xff);
-						work[po++] = (byte) ((num4 >> 8) & 0xff);
-						work[po++] = (byte) (num3 & 0xff);
-						work[po++] = (byte) ((num3 >> 8) & 0xff);
+						work[po++] = (byte) (x & 0xff);
+						work[po++] = (byte) ((x >> 8) & 0xff);
+						work[po++] = (byte) (y & 0xff);
+						work[po++] = (byte) ((y >> 8) & 0xff);
+						work[po++] = (byte) (obj_height & 0xff);
+						work[po++] = (byte) ((obj_height >> 8) & 0xff);
+						work[po++] = (byte) (obj_width & 0xff);
+						work[po++] = (byte) ((obj_width >> 8) & 0xff);
 						work[po++] = 0x1b;
 						work[po++] = 0x54;
 						work[po++] = 1;
@@ -2161,10 +2129,10 @@ namespace LayoutDesigner2_SDK
 					work[po++] = m;
 					// Magnifications packed as (width-1)<<4 | (height-1). For example, 2x wide and
 					// 3x tall gives 0x12.
-					int width = ((((int) sop_object2.WidthZoom) - 1) << 4) | (((int) sop_object2.HeightZoom) - 1);
+					int zoom = ((((int) sop_object2.WidthZoom) - 1) << 4) | (((int) sop_object2.HeightZoom) - 1);
 					work[po++] = 0x1d;
 					work[po++] = 0x21;
-					work[po++] = (byte) width;
+					work[po++] = (byte) zoom;
 					work[po++] = 0x1b;
 					work[po++] = 0x33;
 					// Line spacing is 28 per unit of height zoom.
@@ -2198,17 +2166,17 @@ namespace LayoutDesigner2_SDK
 			int i , count;
 			StructData.SOP_OBJECT_MACRO macro = (StructData.SOP_OBJECT_MACRO)obj_item.variable_data;
 			string value , hex;
-			ArrayList array , array2;
+			ArrayList start_list , end_list;
 			start_po = end_po = 0;
 			
 			// Records which object holds the document macro.
 			GlobalData.DocMacroObjectName = sop_object.ObjectName;
 			
-			array = (ArrayList)macro.StartCommand;
+			start_list = macro.StartCommand;
 			
-			for(int j = 0 ; j < (macro.StartCommandNumber & 0xffffffff) ; j++)
+			for(int j = 0 ; j < macro.StartCommandNumber ; j++)
 			{
-				StructData.DocMacro dm = (StructData.DocMacro)array[j];
+				StructData.DocMacro dm = (StructData.DocMacro)start_list[j];
 				
 				count = dm.CommandSize;
 				value = dm.Command;
@@ -2221,11 +2189,11 @@ namespace LayoutDesigner2_SDK
 				}
 			}
 			
-			array2 = (ArrayList)macro.EndCommand;
+			end_list = macro.EndCommand;
 			
-			for(int j = 0 ; j < (macro.EndCommandNumber & 0xffffffff); j++ )
+			for(int j = 0 ; j < macro.EndCommandNumber; j++ )
 			{
-				StructData.DocMacro dm = (StructData.DocMacro)array2[j];
+				StructData.DocMacro dm = (StructData.DocMacro)end_list[j];
 				
 				count = dm.CommandSize;
 				value = dm.Command;
