@@ -512,7 +512,7 @@ namespace LayoutDesigner2_SDK
                 else
                 {
                     size = 0;
-                    ResultErrorCode = ERROR_CODE_FILE_READ; ;
+                    ResultErrorCode = ERROR_CODE_FILE_READ;
                 }
             }
             catch
@@ -824,7 +824,7 @@ namespace LayoutDesigner2_SDK
             {
                 if (EditData2.ItemChg(5u, item))
                 {
-                    index = EditData2.ObjectNameCheck(item); ;
+                    index = EditData2.ObjectNameCheck(item);
                 }
             }
 
@@ -956,7 +956,7 @@ namespace LayoutDesigner2_SDK
             {
                 if (EditData2.ItemChg(3u, item))
                 {
-                    index = EditData2.ObjectNameCheck(item); ;
+                    index = EditData2.ObjectNameCheck(item);
                 }
             }
 
@@ -1069,7 +1069,7 @@ namespace LayoutDesigner2_SDK
             {
                 if (EditData2.ItemChg(4u, item))
                 {
-                    index = EditData2.ObjectNameCheck(item); ;
+                    index = EditData2.ObjectNameCheck(item);
                 }
             }
 
@@ -1221,7 +1221,7 @@ namespace LayoutDesigner2_SDK
                 return result;
             }
 
-            int w, h;
+            int line_size, total_size;
             if (item == "")
             {
                 EditData2.ImageNameIssu(ref item);
@@ -1249,21 +1249,21 @@ namespace LayoutDesigner2_SDK
             GlobalData.ImageInfo.original_height = bmp.Height;
 
             // Bytes per row of the packed 1-bit image, rounded up to a whole byte. For example, a
-            // 100-pixel-wide image gives 100 / 8 = 12 with a remainder of 4, so w becomes 13.
-            w = bmp.Width / 8;
+            // 100-pixel-wide image gives 100 / 8 = 12 with a remainder of 4, so line_size becomes 13.
+            line_size = bmp.Width / 8;
             if (bmp.Width % 8 != 0)
             {
-                w++;
+                line_size++;
             }
 
-            GlobalData.ImageInfo.original_line_size = w;
+            GlobalData.ImageInfo.original_line_size = line_size;
             // Total buffer size is bytes per row times rows. For example, 13 bytes per row × 50
             // rows = 650 bytes. GetBitmap fills exactly this many bytes.
-            h = w * bmp.Height;
-            GlobalData.ImageInfo.original_total_size = h;
+            total_size = line_size * bmp.Height;
+            GlobalData.ImageInfo.original_total_size = total_size;
 
-            byte[] data = new byte[h];
-            ViewData.GetBitmap(bmp, w, ref data);
+            byte[] data = new byte[total_size];
+            ViewData.GetBitmap(bmp, line_size, ref data);
             bmp.Dispose();
 
             GlobalData.ImageInfo.original_data = data;
@@ -1283,17 +1283,17 @@ namespace LayoutDesigner2_SDK
                 // from the image, not clipped to the requested 100.
                 if (width > height)
                 {
-                    r = ((double)GlobalData.ImageInfo.original_width) / (double)width;
+                    r = (double)GlobalData.ImageInfo.original_width / width;
                     rect.Width = width;
-                    rect.Height = (int)((double)GlobalData.ImageInfo.original_height / r);
+                    rect.Height = (int)(GlobalData.ImageInfo.original_height / r);
                 }
                 else
                 {
                     // The height-driven case: a 100×200 rectangle and a 300×400 image give r = 400
                     // / 200 = 2. The width becomes 300 / 2 = 150 and the height stays 200. The
                     // (int) cast truncates rather than rounds.
-                    r = ((double)GlobalData.ImageInfo.original_height) / (double)height;
-                    rect.Width = (int)((double)GlobalData.ImageInfo.original_width / r);
+                    r = (double)GlobalData.ImageInfo.original_height / height;
+                    rect.Width = (int)(GlobalData.ImageInfo.original_width / r);
                     rect.Height = height;
                 }
             }
@@ -1312,7 +1312,7 @@ namespace LayoutDesigner2_SDK
             {
                 if (EditData2.ItemChg(6u, item))
                 {
-                    index = EditData2.ObjectNameCheck(item); ;
+                    index = EditData2.ObjectNameCheck(item);
                 }
             }
 
@@ -1332,7 +1332,6 @@ namespace LayoutDesigner2_SDK
         public bool SetSerialNumber(int ObjectType, int SerialNumberType, int SerialIncDec, int ObjectIncDec,int Counter, string SerialFormat, int CounterInit, int CounterMax)
         {
             bool result = false;
-            ResultErrorCode = ERROR_CODE_OK;
             ResultErrorCode = ERROR_CODE_OK;
 
             if (ObjectType != OBJECT_TYPE_TEXT &&
@@ -1519,9 +1518,8 @@ namespace LayoutDesigner2_SDK
             }
 
             
-            // 0 here is SELECT_TYPE_DATE. SELECT_TYPE_TIME has already been checked, so the else
-            // branch only handles time.
-            if (DateTimeSelect == 0)//date
+            // SELECT_TYPE_TIME has already been checked, so the else branch only handles time.
+            if (DateTimeSelect == SELECT_TYPE_DATE)//date
             {
                 if (!point_custom_flag
                     && GlobalData.DateStyleComment_eng[FormatType].Length  == 0)//日付選択時にコンボボックスに項目が無い場合
@@ -1539,8 +1537,7 @@ namespace LayoutDesigner2_SDK
                 }
                 else
                 {
-                    int index = GlobalData.DateStyleConv[FormatType];
-                    GlobalData.TextInfo.date_time_type = (uint)index;
+                    GlobalData.TextInfo.date_time_type = (uint)GlobalData.DateStyleConv[FormatType];
                 }
                 // For dates the two stored offset fields are crossed over: date_time_offset1
                 // receives the amount (Offset2) and date_time_offset2 the unit (Offset1). For
@@ -1567,8 +1564,7 @@ namespace LayoutDesigner2_SDK
                 }
                 else
                 {
-                    int index = GlobalData.TimeStyleConv[FormatType];
-                    GlobalData.TextInfo.date_time_type = (uint)index;
+                    GlobalData.TextInfo.date_time_type = (uint)GlobalData.TimeStyleConv[FormatType];
                 }
                 GlobalData.TextInfo.date_time_offset1 = (uint)Offset1;
                 GlobalData.TextInfo.date_time_offset2 = (uint)Offset2;
@@ -1665,12 +1661,12 @@ namespace LayoutDesigner2_SDK
                 if (barcode.SerialNumber == 1)
                 {
                     TextData = SerialNumber.SerialString((int)barcode.PrintSerial, barcode.SerialFormat);
-                    BarcodeSource = 1;
+                    BarcodeSource = BARCODE_SOURCE_SERIAL;
                 }
                 else
                 {
                     TextData = barcode.BarcodeData;
-                    BarcodeSource = 0;
+                    BarcodeSource = BARCODE_SOURCE_TEXT;
                 }
             }
             catch
@@ -1690,8 +1686,7 @@ namespace LayoutDesigner2_SDK
             bool itemflag = false;  // if true line data is added  
             int index = -1;
             SaneiBarcodeLibrary.BarcodeAPI api = new SaneiBarcodeLibrary.BarcodeAPI();
-            int imgWidth = 0;
-            int imgHeight = 0;
+            int barcode_height = 0;
             Bitmap bmp = null;
 
             ResultErrorCode = ERROR_CODE_OK;
@@ -1805,48 +1800,46 @@ namespace LayoutDesigner2_SDK
 
             // The height passed to the barcode renderer is capped at 255. A taller requested
             // rectangle still renders at 255.
-            imgHeight = rect.Height;
-            if (imgHeight > 255)
-                 imgHeight = 255;
-            api.SetBarcodeHeight(imgHeight);   //バーコード高さ
+            barcode_height = rect.Height;
+            if (barcode_height > 255)
+                 barcode_height = 255;
+            api.SetBarcodeHeight(barcode_height);   //バーコード高さ
 
             data = GlobalData.BarcodeInfo.barcode_data;
 
-            // The numeric checks match the BARCODE1D_TYPE_* constants: 1 is UPC-A, 2 UPC-E, 3
-            // JAN13, 4 JAN8, 5 CODE39, 6 ITF, 7 CODABAR (DrawNw7), 8 CODE128 and 9 CODE93.
-            if (GlobalData.BarcodeInfo.barcode_type == 4)
+            if (GlobalData.BarcodeInfo.barcode_type == BARCODE1D_TYPE_JAN8)
             {
                 bmp = api.DrawJan8(data);
             }
-            else if (GlobalData.BarcodeInfo.barcode_type == 3)
+            else if (GlobalData.BarcodeInfo.barcode_type == BARCODE1D_TYPE_JAN13)
             {
                 bmp = api.DrawJan13(data);
             }
-            else if (GlobalData.BarcodeInfo.barcode_type == 2)
+            else if (GlobalData.BarcodeInfo.barcode_type == BARCODE1D_TYPE_UPCE)
             {
                 bmp = api.DrawUpce(data);
             }
-            else if (GlobalData.BarcodeInfo.barcode_type == 1)
+            else if (GlobalData.BarcodeInfo.barcode_type == BARCODE1D_TYPE_UPCA)
             {
                 bmp = api.DrawUpca(data);
             }
-            else if (GlobalData.BarcodeInfo.barcode_type == 5)
+            else if (GlobalData.BarcodeInfo.barcode_type == BARCODE1D_TYPE_CODE39)
             {
                 bmp = api.DrawCode39(data);
             }
-            else if (GlobalData.BarcodeInfo.barcode_type == 7)
+            else if (GlobalData.BarcodeInfo.barcode_type == BARCODE1D_TYPE_CODABAR)
             {
                 bmp = api.DrawNw7(data);
             }
-            else if (GlobalData.BarcodeInfo.barcode_type == 9)
+            else if (GlobalData.BarcodeInfo.barcode_type == BARCODE1D_TYPE_CODE93)
             {
                 bmp = api.DrawCode93(data);
             }
-            else if (GlobalData.BarcodeInfo.barcode_type == 8)
+            else if (GlobalData.BarcodeInfo.barcode_type == BARCODE1D_TYPE_CODE128)
             {
                 bmp = api.DrawCode128(data);
             }
-            else if (GlobalData.BarcodeInfo.barcode_type == 6)
+            else if (GlobalData.BarcodeInfo.barcode_type == BARCODE1D_TYPE_ITF)
             {
                 bmp = api.DrawItf(data);
             }
@@ -1887,9 +1880,8 @@ namespace LayoutDesigner2_SDK
             EditData2.RectRotateCheck(ref rect, angle_org, GlobalData.BarcodeInfo.compo_angle);
             GlobalData.MouseUI.rect.X = rect.X;
             GlobalData.MouseUI.rect.Y = rect.Y;
-            // imgWidth and imgHeight receive the final size here, but nothing below reads them.
-            GlobalData.MouseUI.rect.Width = imgWidth = rect.Width;
-            GlobalData.MouseUI.rect.Height = imgHeight = rect.Height;
+            GlobalData.MouseUI.rect.Width = rect.Width;
+            GlobalData.MouseUI.rect.Height = rect.Height;
 
             if (itemflag)
             {
@@ -1899,7 +1891,7 @@ namespace LayoutDesigner2_SDK
             {
                 if (EditData2.ItemChg(7u, item))
                 {
-                    index = EditData2.ObjectNameCheck(item); ;
+                    index = EditData2.ObjectNameCheck(item);
                 }
             }
 
@@ -1982,12 +1974,12 @@ namespace LayoutDesigner2_SDK
                 if (barcode.SerialNumber == 1)
                 {
                     TextData = SerialNumber.SerialString((int)barcode.PrintSerial, barcode.SerialFormat);
-                    BarcodeSource = 1;
+                    BarcodeSource = BARCODE_SOURCE_SERIAL;
                 }
                 else
                 {
                     TextData = barcode.BarcodeData;
-                    BarcodeSource = 0;
+                    BarcodeSource = BARCODE_SOURCE_TEXT;
                 }
             }
             catch
@@ -2199,10 +2191,10 @@ namespace LayoutDesigner2_SDK
             }
     
             // The height sent to the renderer is capped at 255, as for 1D barcodes.
-            int tmpHeight = rect.Height;
-            if (tmpHeight > 255)
-                tmpHeight = 255;
-            api.SetBarcodeHeight(tmpHeight);   //バーコード高さ
+            int barcode_height = rect.Height;
+            if (barcode_height > 255)
+                barcode_height = 255;
+            api.SetBarcodeHeight(barcode_height);   //バーコード高さ
 
             data = GlobalData.BarcodeInfo.barcode_data;
 
@@ -2271,7 +2263,7 @@ namespace LayoutDesigner2_SDK
             {
                 if (EditData2.ItemChg(8u, item))
                 {
-                    index = EditData2.ObjectNameCheck(item); ;
+                    index = EditData2.ObjectNameCheck(item);
                 }
             }
 
@@ -2329,9 +2321,6 @@ namespace LayoutDesigner2_SDK
                     Font f = ViewData.SetFont(GlobalData.TextInfo.font_name, GlobalData.TextInfo.font_point,
                         GlobalData.TextInfo.font_italic, GlobalData.TextInfo.font_underline, GlobalData.TextInfo.font_strikeout,
                         GlobalData.TextInfo.font_bold, GlobalData.TextInfo.font_charset);
-                    StringFormat sf = new StringFormat();
-                    sf.Alignment = StringAlignment.Center;
-                    sf.LineAlignment = StringAlignment.Center;
 
                     GlobalData.TextInfo.auto_size = 1;
 
@@ -2408,7 +2397,6 @@ namespace LayoutDesigner2_SDK
             int index = -1;
             int imgWidth, imgHeight;
             Font f;
-            StringFormat sf;
             ResultErrorCode = ERROR_CODE_OK;
 
 
@@ -2517,9 +2505,7 @@ namespace LayoutDesigner2_SDK
             if (TextSource == TEXT_SOURCE_TEXT)
             {
                 SetSerialNumber(OBJECT_TYPE_TEXT, SERIAL_TYPE_DECIMAL, SERIAL_NUMBER_INC, 0, 0, "", 0, 0);
-                // SetDateTime(SELECT_TYPE_DATE, 0, 0, 0) passes its own checks: format 0 is
-                // DATE_FORMAT_TYPE01, and day offset 0 is in range.
-                SetDateTime(SELECT_TYPE_DATE, 0, 0, 0);
+                SetDateTime(SELECT_TYPE_DATE, DATE_FORMAT_TYPE01, OFFSET_TYPE_DAY, 0);
                 GlobalData.TextInfo.date_time = 0;
                 GlobalData.TextInfo.serial_number = 0;
                 GlobalData.TextInfo.text = TextData;
@@ -2537,7 +2523,7 @@ namespace LayoutDesigner2_SDK
             }
             else if (TextSource == TEXT_SOURCE_SERIAL)
             {
-                SetDateTime(SELECT_TYPE_DATE, 0, 0, 0);
+                SetDateTime(SELECT_TYPE_DATE, DATE_FORMAT_TYPE01, OFFSET_TYPE_DAY, 0);
                 GlobalData.TextInfo.date_time = 0;
                 GlobalData.TextInfo.serial_number = 1;
                 GlobalData.TextInfo.text = SerialNumber.SerialString((int)GlobalData.TextInfo.print_serial,
@@ -2557,9 +2543,6 @@ namespace LayoutDesigner2_SDK
                 f = ViewData.SetFont(GlobalData.TextInfo.font_name, GlobalData.TextInfo.font_point,
                  GlobalData.TextInfo.font_italic, GlobalData.TextInfo.font_underline, GlobalData.TextInfo.font_strikeout,
                  GlobalData.TextInfo.font_bold, GlobalData.TextInfo.font_charset);
-                sf = new StringFormat();
-                sf.Alignment = StringAlignment.Center;
-                sf.LineAlignment = StringAlignment.Center;
 
                 GlobalData.TextInfo.auto_size = 1;
                 if ((angle_org == OBJECT_ANGLE0) || (angle_org == OBJECT_ANGLE180))
@@ -2618,7 +2601,7 @@ namespace LayoutDesigner2_SDK
             {
                 if (EditData2.ItemChg(1u, item))
                 {
-                    index = EditData2.ObjectNameCheck(item); ;
+                    index = EditData2.ObjectNameCheck(item);
                 }
             }
 
@@ -2681,7 +2664,7 @@ namespace LayoutDesigner2_SDK
                 }
 
                 // Any stored PrinterFont other than 0 is reported as PTEXT_FONTB.
-                if (text.PrinterFont == 0)
+                if (text.PrinterFont == PTEXT_FONTA)
                 {
                     PrinterFont = PTEXT_FONTA;
                 }
@@ -2776,7 +2759,7 @@ namespace LayoutDesigner2_SDK
             }
 
             int w, h;
-            int drawType;
+            int cell_size;
             bool drawBold, drawItalic, drawUnderline;
     
             if (item == "")
@@ -2805,7 +2788,7 @@ namespace LayoutDesigner2_SDK
             if (TextSource == TEXT_SOURCE_TEXT)
             {
                 SetSerialNumber(OBJECT_TYPE_TEXT, SERIAL_TYPE_DECIMAL, SERIAL_NUMBER_INC, 0, 0, "", 0, 0);
-                SetDateTime(SELECT_TYPE_DATE, 0, 0, 0);
+                SetDateTime(SELECT_TYPE_DATE, DATE_FORMAT_TYPE01, OFFSET_TYPE_DAY, 0);
                 GlobalData.TextInfo.date_time = 0;
                 GlobalData.TextInfo.serial_number = 0;
                 GlobalData.TextInfo.text = TextData;
@@ -2822,7 +2805,7 @@ namespace LayoutDesigner2_SDK
             }
             else if (TextSource == TEXT_SOURCE_SERIAL)
             {
-                SetDateTime(SELECT_TYPE_DATE, 0, 0, 0);
+                SetDateTime(SELECT_TYPE_DATE, DATE_FORMAT_TYPE01, OFFSET_TYPE_DAY, 0);
                 GlobalData.TextInfo.date_time = 0;
                 GlobalData.TextInfo.serial_number = 1;
                 GlobalData.TextInfo.text = SerialNumber.SerialString((int)GlobalData.TextInfo.print_serial,
@@ -2831,7 +2814,7 @@ namespace LayoutDesigner2_SDK
 
             // Printer-font text is always stored left-aligned. The alignment from any earlier
             // Windows-font text is overwritten.
-            GlobalData.TextInfo.align = 0;
+            GlobalData.TextInfo.align = TEXT_ALIGN_LEFT;
             GlobalData.TextInfo.printer_font = (uint)PrinterFont;
             GlobalData.TextInfo.printer_font_width_zoom = (uint)WidthSize;
             GlobalData.TextInfo.printer_font_height_zoom = (uint)HeightSize;
@@ -2848,13 +2831,13 @@ namespace LayoutDesigner2_SDK
 
             // The built-in font's cell height passed to the size calculation is 24 for PTEXT_FONTA
             // and 16 for PTEXT_FONTB.
-            if (GlobalData.TextInfo.printer_font_type == 0)
+            if (GlobalData.TextInfo.printer_font_type == PTEXT_FONTA)
             {
-                drawType = 24;
+                cell_size = 24;
             }
             else
             {
-                drawType = 16;
+                cell_size = 16;
             }
 
 
@@ -2879,7 +2862,7 @@ namespace LayoutDesigner2_SDK
 
             // The object size comes from the printer font metrics, the zoom factors and the style
             // flags. The caller's width and height are not used.
-            FontData.GetPrinterStringBitmapSize(drawType,
+            FontData.GetPrinterStringBitmapSize(cell_size,
                                                 (int)GlobalData.TextInfo.printer_font_width_zoom,
                                                 (int)GlobalData.TextInfo.printer_font_height_zoom,
                                                 GlobalData.TextInfo.text,
@@ -2918,7 +2901,7 @@ namespace LayoutDesigner2_SDK
             {
                 if (EditData2.ItemChg(2u, item))
                 {
-                    index = EditData2.ObjectNameCheck(item); ;
+                    index = EditData2.ObjectNameCheck(item);
                 }
             }
 
@@ -2970,7 +2953,7 @@ namespace LayoutDesigner2_SDK
                     mcr = (StructData.SOP_OBJECT_MACRO)tmp.variable_data;
 
                     StructData.DocMacro dm;
-                    list = (System.Collections.ArrayList)mcr.StartCommand;
+                    list = mcr.StartCommand;
                     // The output arrays are sized from the stored command counts. The caller's
                     // start_cmd and end_cmd are replaced, not filled in place.
                     cmdlist = new string[(int)mcr.StartCommandNumber];
@@ -3014,7 +2997,7 @@ namespace LayoutDesigner2_SDK
                     }
                     start_cmd = cmdlist;
 
-                    list = (System.Collections.ArrayList)mcr.EndCommand;
+                    list = mcr.EndCommand;
                     cmdlist = new string[(int)mcr.EndCommandNumber];
 
                     for (i = 0; i < mcr.EndCommandNumber; i++)
@@ -3088,7 +3071,7 @@ namespace LayoutDesigner2_SDK
                 {
 
                     int sel = -1;
-                    int cmd;
+                    int param_count;
                     int para;
                     int rot, feed, speed, len, num;
                     num = len = speed = feed = rot = 0;
@@ -3125,14 +3108,14 @@ namespace LayoutDesigner2_SDK
                     }
                     if (PrintData.isSYBEDOR())
                     {
-                        cmd = GlobalData.PageStart_SYBEDOR[sel].num;
+                        param_count = GlobalData.PageStart_SYBEDOR[sel].num;
                     }
                     else
                     {
-                        cmd = GlobalData.PageStart_SANEI[sel].num;
+                        param_count = GlobalData.PageStart_SANEI[sel].num;
                     }
 
-                    w=new StructData._DocMacroDestList(sel,cmd,para,rot,feed,speed,len,num);
+                    w=new StructData._DocMacroDestList(sel,param_count,para,rot,feed,speed,len,num);
                     dm.CommandId = (uint)w.src;
 
                     GlobalData.CommandInfo.command_start_size += 4;
@@ -3168,7 +3151,7 @@ namespace LayoutDesigner2_SDK
                 {
 
                     int sel = -1;
-                    int cmd;
+                    int param_count;
                     int para;
                     int rot, feed, speed, len, num;
                     num = len = speed = feed = rot = 0;
@@ -3200,14 +3183,14 @@ namespace LayoutDesigner2_SDK
                     }
                     if (PrintData.isSYBEDOR())
                     {
-                        cmd = GlobalData.PageEnd_SYBEDOR[sel].num;
+                        param_count = GlobalData.PageEnd_SYBEDOR[sel].num;
                     }
                     else
                     {
-                        cmd = GlobalData.PageEnd_SANEI[sel].num;
+                        param_count = GlobalData.PageEnd_SANEI[sel].num;
                     }
 
-                    w = new StructData._DocMacroDestList(sel, cmd, para, rot, feed, speed, len, num);
+                    w = new StructData._DocMacroDestList(sel, param_count, para, rot, feed, speed, len, num);
                     dm.CommandId = (uint)w.src;
 
                     GlobalData.CommandInfo.command_end_size += 4;
@@ -3238,13 +3221,13 @@ namespace LayoutDesigner2_SDK
                 if (GlobalData.EditInfo.doc_macro == "")
                 {
                     EditData2.MacroNameIssu(ref item);
-                    int index2 = EditData2.ItemAdd((uint)StructData.TYPE_MACRO, item);
-                    // index2 > 0 is required before the new macro's name is read back. An index of
+                    int macro_index = EditData2.ItemAdd(StructData.TYPE_MACRO, item);
+                    // macro_index > 0 is required before the new macro's name is read back. An index of
                     // 0 leaves doc_macro as it was, but the call still returns true.
-                    if (index2 > 0)
+                    if (macro_index > 0)
                     {
                         string name = "";
-                        if (EditData2.get_item_name(index2, ref name))
+                        if (EditData2.get_item_name(macro_index, ref name))
                         {
                             GlobalData.EditInfo.doc_macro = name;
                         }
@@ -3302,23 +3285,21 @@ namespace LayoutDesigner2_SDK
                 // returns false.
                 for (i = 0; i < StandaloneModeMacro.sort_list[macro_select].Count; i++)
                 {
-                    String stand_cmd_one;
-
                     String parameter1 = "0";
                     String parameter2 = "0";
                     String parameter3 = "0";
                     String parameter4 = "0";
                     String parameter5 = "0";
                     String parameter6 = "0";
-                    String str;
-                    String str2;
+                    String qr_data;
+                    String strval_data;
 
                     // Each entry is returned as ten comma-separated fields: command, six
                     // parameters, two strings and a quantity. For example, "FEED,5,0,0,0,0,0,,,1".
                     // Parameters beyond num are reported as "0".
                     LayoutDesigner2_SDK.StructData._StdDocMacroDestList w = (LayoutDesigner2_SDK.StructData._StdDocMacroDestList)StandaloneModeMacro.sort_list[macro_select][i];
 
-                    String CommandId = STAND_MACRO_CMD[w.src];
+                    String command_name = STAND_MACRO_CMD[w.src];
                     int num = w.num;
                     if (num > 0)
                     {
@@ -3350,29 +3331,26 @@ namespace LayoutDesigner2_SDK
                         parameter6 = w.parameter[5].ToString();
                     }
 
-                    int quant = w.quant;
-
                     // Index 15 in STAND_MACRO_CMD is QR_CODE, and its data goes into the first
                     // string field. Index 20 is STRVAL_SET, which uses the second field. All other
                     // commands leave both empty.
                     if (w.src == 15)
                     {
-                        str = w.str;
-                        str2 = "";
+                        qr_data = w.str;
+                        strval_data = "";
                     }
                     else if (w.src == 20)
                     {
-                        str2 = w.str;
-                        str = "";
+                        strval_data = w.str;
+                        qr_data = "";
                     }
                     else
                     {
-                        str2 = "";
-                        str = "";
+                        strval_data = "";
+                        qr_data = "";
                     }
 
-                    stand_cmd_one = CommandId + "," + parameter1 + "," + parameter2 + "," + parameter3 + "," + parameter4 + "," + parameter5 + "," + parameter6 + "," + str + "," + str2 + "," + quant.ToString();
-                    stand_cmd[i] = stand_cmd_one;
+                    stand_cmd[i] = command_name + "," + parameter1 + "," + parameter2 + "," + parameter3 + "," + parameter4 + "," + parameter5 + "," + parameter6 + "," + qr_data + "," + strval_data + "," + w.quant.ToString();
                 }
             }
             catch
@@ -3412,9 +3390,9 @@ namespace LayoutDesigner2_SDK
                     // Input uses the same ten-field layout that GetStandaloneMacroData produces. A
                     // field count other than 10, for example from a comma inside string data, is
                     // rejected.
-                    string[] works = stand_cmd[i].Split(new char[] { ',' });
+                    string[] fields = stand_cmd[i].Split(new char[] { ',' });
 
-                    if (works.Length != 10)
+                    if (fields.Length != 10)
                     {
                         ResultErrorCode = ERROR_CODE_STANDALONE_MACRO_SET;
                         result = false;
@@ -3424,7 +3402,7 @@ namespace LayoutDesigner2_SDK
                     //command
                     for (j = 0; j < STAND_MACRO_CMD.Length; j++)
                     {
-                        if (works[0] == STAND_MACRO_CMD[j])
+                        if (fields[0] == STAND_MACRO_CMD[j])
                         {
                             sel = j;
                             break;
@@ -3444,7 +3422,7 @@ namespace LayoutDesigner2_SDK
                         // All six parameters must be integers from 0 to 255, even ones the command
                         // does not use. A non-numeric field throws and is reported as
                         // ERROR_CODE_STANDALONE_MACRO_SET.
-                        parameter[j] = int.Parse(works[1 + j]);
+                        parameter[j] = int.Parse(fields[1 + j]);
 
                         if ((parameter[j] < 0) || (parameter[j] > 255))
                         {
@@ -3455,11 +3433,11 @@ namespace LayoutDesigner2_SDK
                     }
 
                     //Str or cell(no range check)
-                    StandaloneModeMacro.textBox_qrdata = works[7];
-                    StandaloneModeMacro.textBox_vrdata = works[8];
+                    StandaloneModeMacro.textBox_qrdata = fields[7];
+                    StandaloneModeMacro.textBox_vrdata = fields[8];
 
                     //num(with range check)
-                    quant = int.Parse(works[9]);
+                    quant = int.Parse(fields[9]);
                     if ((quant < 0) || (quant > 255))
                     {
                         ResultErrorCode = ERROR_CODE_STANDALONE_MACRO_SET;
@@ -3543,8 +3521,7 @@ namespace LayoutDesigner2_SDK
         //openFileDialog useless
         public bool SaveStandaloneMacro(string file)
         {
-            string temp = StandaloneModeMacro.textBox_initial_value;
-            bool result = FileData.StandaloneMacroFileSave(file, StandaloneModeMacro.sort_list, StandaloneModeMacro.select_display_str, temp);
+            bool result = FileData.StandaloneMacroFileSave(file, StandaloneModeMacro.sort_list, StandaloneModeMacro.select_display_str, StandaloneModeMacro.textBox_initial_value);
             if (!result)
             {
                 ResultErrorCode = ERROR_CODE_STANDALONE_MACRO_SAVE;
