@@ -21,19 +21,17 @@ namespace LayoutDesigner2_SDK
             // Each interface fills one slot in both tables by index, so both arrays must hold at
             // least as many entries as there are interfaces on the machine.
             NetworkInterface[] list = NetworkInterface.GetAllNetworkInterfaces();
-            String name;
             int i = 0;
 
             foreach (NetworkInterface inf in list)
             {
-                IPInterfaceProperties ip = inf.GetIPProperties();
-                name = inf.Name;
-                adaptor_table[i] = name;
+                IPInterfaceProperties props = inf.GetIPProperties();
+                adaptor_table[i] = inf.Name;
                 // The first IPv4 address is kept, since the subnet scan builds IPv4 addresses from
                 // it. An interface with none gets a null slot, which keeps the two tables aligned
                 // by index.
                 ip_table[i] = null;
-                foreach (UnicastIPAddressInformation ua in ip.UnicastAddresses)
+                foreach (UnicastIPAddressInformation ua in props.UnicastAddresses)
                 {
                     if (ua.Address.AddressFamily == AddressFamily.InterNetwork)
                     {
@@ -56,7 +54,7 @@ namespace LayoutDesigner2_SDK
         public static int chk_ipadd(Byte[] base_ip, string[] ip)
         {
             int count = 0;
-            var addrs = "";
+            var addr = "";
             Ping ping = new Ping();
 
             // Host part runs 1 to 254, skipping 0 and 255, so at most 254 addresses can be
@@ -66,7 +64,7 @@ namespace LayoutDesigner2_SDK
                 // This writes into the caller's array, so its last byte is left at 254 when the
                 // scan ends.
                 base_ip[3] = ((Byte)i);
-                addrs = base_ip[0].ToString() + "."
+                addr = base_ip[0].ToString() + "."
                       + base_ip[1].ToString() + "."
                       + base_ip[2].ToString() + "."
                       + base_ip[3].ToString();
@@ -74,10 +72,10 @@ namespace LayoutDesigner2_SDK
                 {
                     // A timeout of 1 ms is the smallest that lets a reply arrive; with 0 the ping
                     // does not wait at all and every reply is TimedOut.
-                    var reply = ping.Send(addrs, 1);
+                    var reply = ping.Send(addr, 1);
                     if (reply.Status == IPStatus.Success)
                     {
-                        ip[count++] = addrs;
+                        ip[count++] = addr;
                     }
                 }
                 catch (Exception ex)
@@ -99,10 +97,10 @@ namespace LayoutDesigner2_SDK
         /// <returns>見つかったIPアドレスの数</returns>
         public static int search_sk1_ipaddress(IPAddress my_ip, ref string[] ip_table, int port)
         {
-            int count;
-            int count2;
+            int replied;
+            int found;
             // Holds up to 256 ping replies, more than the 254 the scan can return.
-            string[] ip = new string[256];
+            string[] replied_ips = new string[256];
 
             if (my_ip == null)
             {
@@ -110,17 +108,17 @@ namespace LayoutDesigner2_SDK
             }
             // Only the first three bytes of the given address matter; the scan replaces the last
             // one.
-            count = chk_ipadd(my_ip.GetAddressBytes(), ip);
-            for (int i = count2 = 0; i < count; i++)
+            replied = chk_ipadd(my_ip.GetAddressBytes(), replied_ips);
+            for (int i = found = 0; i < replied; i++)
             {
                 // Only hosts that answered the ping get a port test, so a host that blocks ping is
                 // never reported.
-                if (chk_port(ip[i], port))
+                if (chk_port(replied_ips[i], port))
                 {
-                    ip_table[count2++] = ip[i];
+                    ip_table[found++] = replied_ips[i];
                 }
             }
-            return (count2);
+            return (found);
         }
 
         /// <summary>
@@ -134,9 +132,9 @@ namespace LayoutDesigner2_SDK
             try
             {
                 // Any failure to connect or to parse the host counts as the port being absent.
-                var c = new TcpClient2(IPAddress.Parse(host), port);
-                c.GetStream().Close();
-                c.Close();
+                var client = new TcpClient2(IPAddress.Parse(host), port);
+                client.GetStream().Close();
+                client.Close();
             }
             catch (Exception ex)
             {
@@ -155,14 +153,14 @@ namespace LayoutDesigner2_SDK
         {
             DateTime time = DateTime.Now;
             long first_tick = time.Ticks;
-            bool data_avai = false;
+            bool data_available = false;
 
             while (true)
             {
                 if (ns.DataAvailable)
                 {
                     /* data receive */
-                    data_avai = true;
+                    data_available = true;
                     break;
                 }
                 time = DateTime.Now;
@@ -174,7 +172,7 @@ namespace LayoutDesigner2_SDK
                 // Polls about every 10 ms, so the actual wait may run a little past the timeout.
                 DelayData.Delay(10);
             }
-            return (data_avai);
+            return (data_available);
         }
     }
 }
