@@ -63,16 +63,16 @@ namespace LayoutDesigner2_SDK
         {
             // Counts differing bytes rather than stopping at the first, so zero means the first
             // cnt bytes are identical.
-            int b = 0;
+            int diff_count = 0;
 
             for (int i = 0; i < cnt; i++)
             {
                 if (dst[i] != src[i])
                 {
-                    b++;
+                    diff_count++;
                 }
             }
-            return (b);
+            return (diff_count);
         }
 
         private static int normal_compress(Byte[] new_data, ref Byte[] command)
@@ -156,7 +156,7 @@ namespace LayoutDesigner2_SDK
             Byte[] line_a = new Byte[256];
             Byte[] line_b = new Byte[256];
             Byte[] new_data, other_data;
-            Byte[] after2 = new Byte[256];
+            Byte[] diff_data = new Byte[256];
             Byte[] com_data = new Byte[256];
 
             loop = bitmap_height;
@@ -175,12 +175,12 @@ namespace LayoutDesigner2_SDK
                 width_loop = all_width;
             }
             /* スキャンデータの展開 */
-            noffset = plus_count = (Int64)0;
+            noffset = plus_count = 0;
             while (noffset < loop)
             {
                 // The image is sent in bands of at most comp_limit_normal lines, each with its own
                 // header; 600 lines at 255 give bands of 255, 255 and 90.
-                if ((Int64)(loop - noffset) >= comp_limit_normal)
+                if ((loop - noffset) >= comp_limit_normal)
                 {
                     plus_count = comp_limit_normal;
                 }
@@ -265,7 +265,7 @@ namespace LayoutDesigner2_SDK
                             image[size++] = 0x02;
                             continue;
                         }
-                        m = diff_compress(new_data, other_data, all_width, ref after2);
+                        m = diff_compress(new_data, other_data, all_width, ref diff_data);
                         n = normal_compress(new_data, ref com_data);
                         // Whichever of the difference form and the run-length form is shorter gets
                         // used, unless neither beats raw output.
@@ -282,7 +282,7 @@ namespace LayoutDesigner2_SDK
                         {
                             for (i = 0; i < m; i++)
                             {
-                                image[size++] = after2[i];
+                                image[size++] = diff_data[i];
                             }
                         }
                         else
@@ -554,7 +554,7 @@ namespace LayoutDesigner2_SDK
                 case 54:
                 case 56:
                 case 48:
-                    other_width = (int)width; /* プリンタの印字幅 */
+                    other_width = width; /* プリンタの印字幅 */
                     break;
             }
         }
@@ -568,7 +568,7 @@ namespace LayoutDesigner2_SDK
             /* 圧縮する数 */
             if (height < 256 && height > 0)
             {
-                comp_limit_normal = (int)height;
+                comp_limit_normal = height;
             }
         }
     }
