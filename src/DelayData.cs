@@ -13,7 +13,7 @@ namespace LayoutDesigner2_SDK
         {
             // Blocks the calling thread for about count milliseconds and only returns once the
             // delay has finished.
-            System.Threading.Tasks.Task.Delay(count).ContinueWith(_ => 0).Wait();
+            System.Threading.Tasks.Task.Delay(count).Wait();
         }
     }
 }

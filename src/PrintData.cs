@@ -63,7 +63,7 @@ namespace LayoutDesigner2_SDK
         {
             bool ret = false;
 
-            if( (UInt32)GlobalData.HeaderInfo.Printer == ((UInt32)Define.PRINTER_TYPE.SK5 + 1) )
+            if( GlobalData.HeaderInfo.Printer == ((UInt32)Define.PRINTER_TYPE.SK5 + 1) )
             {
                 ret = true;
             }
@@ -214,7 +214,7 @@ namespace LayoutDesigner2_SDK
         public static byte[] MakeImageToData(ref int size)
         {
 	        int image_width, image_height;
-	        int bitmap_size, padding_size;
+	        int bitmap_size;
 	        int dots_data_num;
 	        int line, end_addr, i;
 	        int fixed_dots_addr, fixed_dots_num;
@@ -264,8 +264,7 @@ namespace LayoutDesigner2_SDK
 	        // commands and blank data. The compressed or uncompressed encoders, img_dots_data (up
 	        // to end_addr) and blank_data all have to fit inside that headroom. Nothing here
 	        // checks the bounds.
-	        padding_size = dots_data_num + 0x0800;
-            header_data  = new byte[padding_size];
+            header_data  = new byte[dots_data_num + 0x0800];
 
             ViewData.GetBitmap(bitmap, bitmap_size, ref g_bitmap);
 
@@ -610,7 +609,7 @@ namespace LayoutDesigner2_SDK
 	        bool bRes;
 	        bool bReady = true;
 	        byte[] read_data = new byte[32];
-	        byte[] write_data = new byte[32];
+	        byte[] name_data = new byte[32];
 
 	        name = "";
 
@@ -659,9 +658,9 @@ namespace LayoutDesigner2_SDK
 	        {
 		        return(false);
 	        }
-	        for( i=0; i < write_data.Length; i++ )
+	        for( i=0; i < name_data.Length; i++ )
 	        {
-		        write_data[i] = 0x00;
+		        name_data[i] = 0x00;
 	        }
 	        // At most 31 name bytes are copied, and trailing NULs are trimmed. The result is
 	        // compared with literal names in PrinterCheck.
@@ -671,10 +670,10 @@ namespace LayoutDesigner2_SDK
 		        {
 			        break;
 		        }
-		        write_data[i-1] = read_data[i];
+		        name_data[i-1] = read_data[i];
 	        }
 
-            name = Encoding.ASCII.GetString(write_data);
+            name = Encoding.ASCII.GetString(name_data);
             name = name.TrimEnd('\0');
 
 		    return(true);
@@ -691,7 +690,7 @@ namespace LayoutDesigner2_SDK
 	        bool bRes;
 	        bool bReady = true;
 	        byte[] read_data = new byte[128];
-	        byte[] write_data = new byte[128];
+	        byte[] name_data = new byte[128];
 
 	        name = "";
 
@@ -738,9 +737,9 @@ namespace LayoutDesigner2_SDK
 	        {
 		        return(false);
 	        }
-	        for( i=0; i < write_data.Length; i++ )
+	        for( i=0; i < name_data.Length; i++ )
 	        {
-		        write_data[i] = 0x00;
+		        name_data[i] = 0x00;
 	        }
 	        for( i=0; i < read_data.Length; i++ )
 	        {
@@ -748,10 +747,10 @@ namespace LayoutDesigner2_SDK
 		        {
 			        break;
 		        }
-		        write_data[i] = read_data[i];
+		        name_data[i] = read_data[i];
 	        }
 
-            name = Encoding.ASCII.GetString(write_data);
+            name = Encoding.ASCII.GetString(name_data);
             name = name.TrimEnd('\0');
 
 		    return(true);
@@ -767,7 +766,7 @@ namespace LayoutDesigner2_SDK
             int error, retry;
             bool bRes = false, bReady = true;
             byte[] read_data = new byte[1];
-            byte[] write_data = { 0x1b, 0x76 };
+            byte[] write_data = { (byte)Define.CommandCode.CTRL_ESC, 0x76 };
 
             status = 0;
 
@@ -858,10 +857,9 @@ namespace LayoutDesigner2_SDK
         public static bool SendStandaloneModeMacroToPrinter(string szPrinterName, int sel, string display, string init,
             byte[] native, int native_size)
         {
-	        int bitmap_width, bitmap_height;
 	        int cmd_count;
 	        int image_width, image_height;
-	        int bitmap_size, padding_size;
+	        int bitmap_size;
 	        int dots_data_num;
 	        int line, i;
 	        int fixed_dots_num;
@@ -890,11 +888,8 @@ namespace LayoutDesigner2_SDK
             ViewData.PlotData(1);
 
             Bitmap bitmap = GlobalData.EditInfo.print_bitmap;
-            bitmap_width  = bitmap.Width;
-            bitmap_height = bitmap.Height;
-
-	        image_width = bitmap_width;
-	        image_height = bitmap_height;
+	        image_width = bitmap.Width;
+	        image_height = bitmap.Height;
 
 	        bitmap_size = image_width / 8;
 	        if((image_width % 8)!=0)
@@ -910,8 +905,7 @@ namespace LayoutDesigner2_SDK
 
 	        dots_data_num = bitmap_size * (line * 24);
             g_bitmap = new byte[dots_data_num];
-	        padding_size = dots_data_num + 0x0800;
-	        header_data = new byte[padding_size];
+	        header_data = new byte[dots_data_num + 0x0800];
 
             ViewData.GetBitmap(bitmap, bitmap_size, ref g_bitmap);
 
@@ -1011,7 +1005,7 @@ namespace LayoutDesigner2_SDK
                 header_data[dots_data_num++] = (byte)Define.CommandCode.CTRL_GS;  // ＜GS＞
                 header_data[dots_data_num++] = (byte)'C';                        // 'C'
                 header_data[dots_data_num++] = (byte)'3';                        // '3'
-                header_data[dots_data_num++] = (byte)0x03;                       // 0x03
+                header_data[dots_data_num++] = 0x03;                             // 0x03
 
                 for (i = 0; i < data.Length; i++)
                 {
@@ -1041,7 +1035,7 @@ namespace LayoutDesigner2_SDK
         public static bool PrinterCheck( )
         {
             string portName;
-            string firstPortName;
+            string portPrefix;
             string manufacturerName;
             bool res;
 
@@ -1062,11 +1056,11 @@ namespace LayoutDesigner2_SDK
 
             // This reads the 3-letter model code at index 6. The length check above guarantees
             // that the substring exists.
-            string work = GlobalData.UsePrinterName.Substring(6, 3);
+            string modelCode = GlobalData.UsePrinterName.Substring(6, 3);
 
             // An error is shown when the driver code is in this group and the paper setting is not
             // an SYBEDOR model. The SANEI group below works the same way.
-            if( work == "SK1" || work == "SK4" || work == "BL2" || work == "SD3" || work == "SM4" || work == "SK5" )
+            if( modelCode == "SK1" || modelCode == "SK4" || modelCode == "BL2" || modelCode == "SD3" || modelCode == "SM4" || modelCode == "SK5" )
             {
                 if( !isSYBEDOR() )
                 {
@@ -1083,7 +1077,7 @@ namespace LayoutDesigner2_SDK
                     return false;
                 }
             }
-            else if( work == "SM1" || work == "BLM" || work == "SM2" || work == "SM3" )
+            else if( modelCode == "SM1" || modelCode == "BLM" || modelCode == "SM2" || modelCode == "SM3" )
             {
                 if( !isSANEI() )
                 {
@@ -1133,10 +1127,10 @@ namespace LayoutDesigner2_SDK
                 return false;
 	        }
 
-            firstPortName = portName.Substring(0, 3);
+            portPrefix = portName.Substring(0, 3);
             // Only USB ports are queried for the manufacturer. COM, LPT and ports whose names
             // start with a digit are accepted without any query.
-            if (firstPortName == "USB")
+            if (portPrefix == "USB")
             {
                 //--------------------------------------------------------------------------
                 //  プリンタードライバーがオフラインの場合は何もせずfalseを返す
@@ -1229,7 +1223,7 @@ namespace LayoutDesigner2_SDK
                     }
                 }
             }
-            else if (firstPortName == "COM" || firstPortName == "LPT" || (portName.Substring(0, 1).All(Char.IsDigit)))
+            else if (portPrefix == "COM" || portPrefix == "LPT" || (portName.Substring(0, 1).All(Char.IsDigit)))
             {
             }
             else
