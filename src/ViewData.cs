@@ -998,8 +998,8 @@ namespace LayoutDesigner2_SDK
 		private static void PlotLine(int select, StructData.StorageObjectItem obj_item)
 		{
 			Graphics image;
-			StructData.SOP_OBJECT_HEADER sop_object = (StructData.SOP_OBJECT_HEADER) obj_item.header_data;
-			StructData.SOP_OBJECT_LINE sop_object2 = (StructData.SOP_OBJECT_LINE) obj_item.variable_data;
+			StructData.SOP_OBJECT_HEADER header = (StructData.SOP_OBJECT_HEADER) obj_item.header_data;
+			StructData.SOP_OBJECT_LINE line = (StructData.SOP_OBJECT_LINE) obj_item.variable_data;
 			if (select == 0)
 			{
 				image = GlobalData.EditInfo.edit_image;
@@ -1012,11 +1012,11 @@ namespace LayoutDesigner2_SDK
 			{
 				image = GlobalData.EditInfo.print_image;
 			}
-			int sx	= (int) sop_object.ObjectStartX;
-			int sy = (int) sop_object.ObjectStartY;
-			int ex = (int) sop_object.ObjectEndX;
-			int ey = (int) sop_object.ObjectEndY;
-			int angle = (int) sop_object.ObjectAngle;
+			int sx	= (int) header.ObjectStartX;
+			int sy = (int) header.ObjectStartY;
+			int ex = (int) header.ObjectEndX;
+			int ey = (int) header.ObjectEndY;
+			int angle = (int) header.ObjectAngle;
 			if (image == GlobalData.EditInfo.print_image)
 			{
 				sx += GlobalData.EditInfo.offset.X;
@@ -1030,25 +1030,25 @@ namespace LayoutDesigner2_SDK
 			sy -= center_y;
 			ex -= center_x;
 			ey -= center_y;
-			Pen pen = new Pen(Color.Black, sop_object2.LinwWidth);
+			Pen pen = new Pen(Color.Black, line.LinwWidth);
 			// LineType is cast straight to DashStyle, so stored values must match that enum (0
 			// solid, 1 dash, and so on).
-			pen.DashStyle = (DashStyle) sop_object2.LineType;
+			pen.DashStyle = (DashStyle) line.LineType;
 			pen.DashCap = DashCap.Flat;
 			SettingAngle(image, center_x, center_y, 0);
 			image.DrawLine(pen, sx, sy, ex, ey);
 			image.ResetTransform();
 			// The selection line uses the unshifted coordinates, which is correct because it only
 			// ever draws on the edit canvas.
-			SelectLineView2(sop_object.ObjectName, image, (int) sop_object.ObjectStartX, (int) sop_object.ObjectStartY, (int) sop_object.ObjectEndX, (int) sop_object.ObjectEndY, 0);
+			SelectLineView2(header.ObjectName, image, (int) header.ObjectStartX, (int) header.ObjectStartY, (int) header.ObjectEndX, (int) header.ObjectEndY, 0);
 			pen.Dispose();
 		}
 
 		private static void PlotRect(int select, StructData.StorageObjectItem obj_item)
 		{
 			Graphics image;
-			StructData.SOP_OBJECT_HEADER sop_object = (StructData.SOP_OBJECT_HEADER) obj_item.header_data;
-			StructData.SOP_OBJECT_RECTANGLE sop_object2 = (StructData.SOP_OBJECT_RECTANGLE) obj_item.variable_data;
+			StructData.SOP_OBJECT_HEADER header = (StructData.SOP_OBJECT_HEADER) obj_item.header_data;
+			StructData.SOP_OBJECT_RECTANGLE rect = (StructData.SOP_OBJECT_RECTANGLE) obj_item.variable_data;
 			if (select == 0)
 			{
 				image = GlobalData.EditInfo.edit_image;
@@ -1061,24 +1061,24 @@ namespace LayoutDesigner2_SDK
 			{
 				image = GlobalData.EditInfo.print_image;
 			}
-			int x = (int) sop_object.ObjectStartX;
-			int y = (int) sop_object.ObjectStartY;
-			int obj_width = (int) sop_object.ObjectWidth;
-			int obj_height = (int) sop_object.ObjectHeight;
-			int angle = (int) sop_object.ObjectAngle;
+			int x = (int) header.ObjectStartX;
+			int y = (int) header.ObjectStartY;
+			int obj_width = (int) header.ObjectWidth;
+			int obj_height = (int) header.ObjectHeight;
+			int angle = (int) header.ObjectAngle;
 			if (image == GlobalData.EditInfo.print_image)
 			{
 				x += GlobalData.EditInfo.offset.X;
 				y += GlobalData.EditInfo.offset.Y;
 			}
-			Pen pen = new Pen(Color.Black, sop_object2.LinwWidth);
-			pen.DashStyle = (DashStyle) sop_object2.LineType;
+			Pen pen = new Pen(Color.Black, rect.LinwWidth);
+			pen.DashStyle = (DashStyle) rect.LineType;
 			pen.DashCap = DashCap.Flat;
 			SettingAngle(image, x + (obj_width / 2), y + (obj_height / 2), 0);
 			image.DrawRectangle(pen, -(obj_width / 2), -(obj_height / 2), obj_width, obj_height);
 			image.ResetTransform();
 			// Rectangles are drawn unrotated. The stored angle is not applied.
-			SelectRectView2(sop_object.ObjectName, image, x, y, obj_width, obj_height, 0);
+			SelectRectView2(header.ObjectName, image, x, y, obj_width, obj_height, 0);
 			pen.Dispose();
 		}
 
@@ -1090,8 +1090,8 @@ namespace LayoutDesigner2_SDK
 		{
 			Graphics image;
 			Bitmap bitmap;
-			StructData.SOP_OBJECT_HEADER sop_object = (StructData.SOP_OBJECT_HEADER) obj_item.header_data;
-			StructData.SOP_OBJECT_FILL sop_object2 = (StructData.SOP_OBJECT_FILL) obj_item.variable_data;
+			StructData.SOP_OBJECT_HEADER header = (StructData.SOP_OBJECT_HEADER) obj_item.header_data;
+			StructData.SOP_OBJECT_FILL fill = (StructData.SOP_OBJECT_FILL) obj_item.variable_data;
 			if (select == 0)
 			{
 				image = GlobalData.EditInfo.edit_image;
@@ -1107,11 +1107,11 @@ namespace LayoutDesigner2_SDK
 				image = GlobalData.EditInfo.print_image;
 				bitmap = GlobalData.EditInfo.print_bitmap;
 			}
-			int x = (int) sop_object.ObjectStartX;
-			int y = (int) sop_object.ObjectStartY;
-			int obj_width = (int) sop_object.ObjectWidth;
-			int obj_height = (int) sop_object.ObjectHeight;
-			int angle = (int) sop_object.ObjectAngle;
+			int x = (int) header.ObjectStartX;
+			int y = (int) header.ObjectStartY;
+			int obj_width = (int) header.ObjectWidth;
+			int obj_height = (int) header.ObjectHeight;
+			int angle = (int) header.ObjectAngle;
 			// For quarter turns, the stored box is swapped to its rotated footprint before
 			// drawing.
 			if ((angle == 1) || (angle == 3))
@@ -1132,21 +1132,21 @@ namespace LayoutDesigner2_SDK
 				x += GlobalData.EditInfo.offset.X;
 				y += GlobalData.EditInfo.offset.Y;
 			}
-			if (sop_object2.FillColor == 0)
+			if (fill.FillColor == 0)
 			{
 				SettingAngle(image, x + (obj_width / 2), y + (obj_height / 2), angle);
 				image.FillRectangle(Brushes.Black, -(obj_width / 2), -(obj_height / 2), obj_width, obj_height);
 				image.ResetTransform();
-				SelectRectView2(sop_object.ObjectName, image, x, y, obj_width, obj_height, angle);
+				SelectRectView2(header.ObjectName, image, x, y, obj_width, obj_height, angle);
 			}
-			else if (sop_object2.FillColor == 1)
+			else if (fill.FillColor == 1)
 			{
 				SettingAngle(image, x + (obj_width / 2), y + (obj_height / 2), angle);
 				image.FillRectangle(Brushes.White, -(obj_width / 2), -(obj_height / 2), obj_width, obj_height);
 				image.ResetTransform();
-				SelectRectView2(sop_object.ObjectName, image, x, y, obj_width, obj_height, angle);
+				SelectRectView2(header.ObjectName, image, x, y, obj_width, obj_height, angle);
 			}
-			else if (sop_object2.FillColor == 2)  /* 白黒反転 */
+			else if (fill.FillColor == 2)  /* 白黒反転 */
 			{
 				int dest_x = 0;
 				int dest_y = 0;
@@ -1172,7 +1172,7 @@ namespace LayoutDesigner2_SDK
 				// without the rotation applied.
 				image.DrawImage(bitmap, new Rectangle(-(width / 2), -(height / 2), width, height), dest_x, dest_y, width, height, GraphicsUnit.Pixel, imageAttr);
 				image.ResetTransform();
-				SelectRectView2(sop_object.ObjectName, image, dest_x, dest_y, width, height, angle);
+				SelectRectView2(header.ObjectName, image, dest_x, dest_y, width, height, angle);
 				imageAttr.Dispose();
 			}
 		}
@@ -1184,13 +1184,13 @@ namespace LayoutDesigner2_SDK
 		private static void PlotImage(int select, StructData.StorageObjectItem obj_item)
 		{
 			Graphics image;
-			StructData.SOP_OBJECT_HEADER sop_object = (StructData.SOP_OBJECT_HEADER) obj_item.header_data;
-			StructData.SOP_OBJECT_IMAGE sop_object2 = (StructData.SOP_OBJECT_IMAGE) obj_item.variable_data;
-			int x = (int) sop_object.ObjectStartX;
-			int y = (int) sop_object.ObjectStartY;
-			int obj_width = (int) sop_object.ObjectWidth;
-			int obj_height = (int) sop_object.ObjectHeight;
-			int angle = (int) sop_object.ObjectAngle;
+			StructData.SOP_OBJECT_HEADER header = (StructData.SOP_OBJECT_HEADER) obj_item.header_data;
+			StructData.SOP_OBJECT_IMAGE picture = (StructData.SOP_OBJECT_IMAGE) obj_item.variable_data;
+			int x = (int) header.ObjectStartX;
+			int y = (int) header.ObjectStartY;
+			int obj_width = (int) header.ObjectWidth;
+			int obj_height = (int) header.ObjectHeight;
+			int angle = (int) header.ObjectAngle;
 			int movement = 0;
 			if (select == 0)
 			{
@@ -1232,9 +1232,9 @@ namespace LayoutDesigner2_SDK
 				x += GlobalData.EditInfo.offset.X;
 				y += GlobalData.EditInfo.offset.Y;
 			}
-			Bitmap bitmapb = new Bitmap(sop_object2.OriginalWidth, sop_object2.OriginalHeight, PixelFormat.Format1bppIndexed);
-			byte[] originalData = sop_object2.OriginalData;
-			SetBitmap(ref bitmapb, sop_object2.OriginalLineSize, originalData);
+			Bitmap bitmapb = new Bitmap(picture.OriginalWidth, picture.OriginalHeight, PixelFormat.Format1bppIndexed);
+			byte[] originalData = picture.OriginalData;
+			SetBitmap(ref bitmapb, picture.OriginalLineSize, originalData);
 			// ResizeBitmap returns null on failure, and LockBits below would then throw.
 			Bitmap bitmap = ResizeBitmap(bitmapb, obj_width, obj_height);
 			// Locks the 32bpp result as 24bpp so GetPixel can read 3-byte pixels.
@@ -1270,7 +1270,7 @@ namespace LayoutDesigner2_SDK
 			bitmap.UnlockBits(data);
 			// The selection frame uses the rotated footprint, while the pixels are placed from the
 			// unrotated corner.
-			SelectRectView2(sop_object.ObjectName, image, x, y, obj_width, obj_height, angle);
+			SelectRectView2(header.ObjectName, image, x, y, obj_width, obj_height, angle);
 			bitmap.Dispose();
 			bitmapb.Dispose();
 		}
@@ -1301,13 +1301,13 @@ namespace LayoutDesigner2_SDK
 		private static void PlotText(int select, StructData.StorageObjectItem obj_item)
 		{
 			Graphics image;
-			StructData.SOP_OBJECT_HEADER sop_object = (StructData.SOP_OBJECT_HEADER) obj_item.header_data;
-			StructData.SOP_OBJECT_TEXT sop_object2 = (StructData.SOP_OBJECT_TEXT) obj_item.variable_data;
-			int x = (int) sop_object.ObjectStartX;
-			int y = (int) sop_object.ObjectStartY;
-			int obj_width = (int) sop_object.ObjectWidth;
-			int obj_height = (int) sop_object.ObjectHeight;
-			int angle = (int) sop_object.ObjectAngle;
+			StructData.SOP_OBJECT_HEADER header = (StructData.SOP_OBJECT_HEADER) obj_item.header_data;
+			StructData.SOP_OBJECT_TEXT text_data = (StructData.SOP_OBJECT_TEXT) obj_item.variable_data;
+			int x = (int) header.ObjectStartX;
+			int y = (int) header.ObjectStartY;
+			int obj_width = (int) header.ObjectWidth;
+			int obj_height = (int) header.ObjectHeight;
+			int angle = (int) header.ObjectAngle;
 			string text = "";
 			if (select == 0)
 			{
@@ -1348,41 +1348,41 @@ namespace LayoutDesigner2_SDK
 				x += GlobalData.EditInfo.offset.X;
 				y += GlobalData.EditInfo.offset.Y;
 			}
-			if (sop_object2.DateTime == 1)
+			if (text_data.DateTime == 1)
 			{
-				if (sop_object2.DateTimeSelect == 0)
+				if (text_data.DateTimeSelect == 0)
 				{
-					text = EditData2.DateString((int) sop_object2.DateTimeType, (int) sop_object2.DateTimeOffset1, (int) sop_object2.DateTimeOffset2);
-					sop_object2.Text = text;
+					text = EditData2.DateString((int) text_data.DateTimeType, (int) text_data.DateTimeOffset1, (int) text_data.DateTimeOffset2);
+					text_data.Text = text;
 				}
 				else
 				{
-					text = EditData2.TimeString((int) sop_object2.DateTimeType, (int) sop_object2.DateTimeOffset1, (int) sop_object2.DateTimeOffset2);
-					sop_object2.Text = text;
+					text = EditData2.TimeString((int) text_data.DateTimeType, (int) text_data.DateTimeOffset1, (int) text_data.DateTimeOffset2);
+					text_data.Text = text;
 				}
 			}
-			else if (sop_object2.SerialNumber == 1)
+			else if (text_data.SerialNumber == 1)
 			{
-				text = SerialNumber.SerialString((int) sop_object2.PrintSerial, sop_object2.SerialFormat);
-				sop_object2.Text = text;
+				text = SerialNumber.SerialString((int) text_data.PrintSerial, text_data.SerialFormat);
+				text_data.Text = text;
 			}
 			else
 			{
-				text = sop_object2.Text;
+				text = text_data.Text;
 			}
 			Font font = null;
 			
-			if(FontCheck(sop_object2.FontName))
+			if(FontCheck(text_data.FontName))
 			{
-				font = SetFont(sop_object2.FontName, sop_object2.FontSize, sop_object2.FontItalic, sop_object2.FontUnderline, sop_object2.FontStrikeout, sop_object2.FontBold, sop_object2.CharSet);
+				font = SetFont(text_data.FontName, text_data.FontSize, text_data.FontItalic, text_data.FontUnderline, text_data.FontStrikeout, text_data.FontBold, text_data.CharSet);
 			}
 			else
 			{
-				font = SetFont(ViewData.AlternativeFontName, sop_object2.FontSize, sop_object2.FontItalic, sop_object2.FontUnderline, sop_object2.FontStrikeout, sop_object2.FontBold, sop_object2.CharSet);
+				font = SetFont(ViewData.AlternativeFontName, text_data.FontSize, text_data.FontItalic, text_data.FontUnderline, text_data.FontStrikeout, text_data.FontBold, text_data.CharSet);
 			}
 			StringFormat format = new StringFormat();
 			// Align values outside 0..2 keep the StringFormat defaults: near alignment, top line.
-			switch (sop_object2.Align)
+			switch (text_data.Align)
 			{
 				case 0:
 					format.Alignment = StringAlignment.Near;
@@ -1408,7 +1408,7 @@ namespace LayoutDesigner2_SDK
 
 			image.DrawString(text, font, brush, layoutRectangle, format);
 			image.ResetTransform();
-			SelectRectView2(sop_object.ObjectName, image, x, y, obj_width, obj_height, angle);
+			SelectRectView2(header.ObjectName, image, x, y, obj_width, obj_height, angle);
 			format.Dispose();
 			brush.Dispose();
 			font.Dispose();
@@ -1421,13 +1421,13 @@ namespace LayoutDesigner2_SDK
 		private static void PlotPText(int select, StructData.StorageObjectItem obj_item)
 		{
 			Graphics image;
-			StructData.SOP_OBJECT_HEADER sop_object = (StructData.SOP_OBJECT_HEADER) obj_item.header_data;
-			StructData.SOP_OBJECT_TEXT_PRINTER sop_object2 = (StructData.SOP_OBJECT_TEXT_PRINTER) obj_item.variable_data;
-			int x = (int) sop_object.ObjectStartX;
-			int y = (int) sop_object.ObjectStartY;
-			int obj_width = (int) sop_object.ObjectWidth;
-			int obj_height = (int) sop_object.ObjectHeight;
-			int angle = (int) sop_object.ObjectAngle;
+			StructData.SOP_OBJECT_HEADER header = (StructData.SOP_OBJECT_HEADER) obj_item.header_data;
+			StructData.SOP_OBJECT_TEXT_PRINTER ptext = (StructData.SOP_OBJECT_TEXT_PRINTER) obj_item.variable_data;
+			int x = (int) header.ObjectStartX;
+			int y = (int) header.ObjectStartY;
+			int obj_width = (int) header.ObjectWidth;
+			int obj_height = (int) header.ObjectHeight;
+			int angle = (int) header.ObjectAngle;
 			int movement = 0;
 			string text = "";
 			Bitmap bitmap = null;
@@ -1470,37 +1470,37 @@ namespace LayoutDesigner2_SDK
 				x += GlobalData.EditInfo.offset.X;
 				y += GlobalData.EditInfo.offset.Y;
 			}
-			if (sop_object2.DateTime == 1)
+			if (ptext.DateTime == 1)
 			{
-				if (sop_object2.DateTimeSelect == 0)
+				if (ptext.DateTimeSelect == 0)
 				{
-					text = EditData2.DateString((int) sop_object2.DateTimeType, (int) sop_object2.DateTimeOffset1, (int) sop_object2.DateTimeOffset2);
-					sop_object2.Text = text;
+					text = EditData2.DateString((int) ptext.DateTimeType, (int) ptext.DateTimeOffset1, (int) ptext.DateTimeOffset2);
+					ptext.Text = text;
 				}
 				else
 				{
-					text = EditData2.TimeString((int) sop_object2.DateTimeType, (int) sop_object2.DateTimeOffset1, (int) sop_object2.DateTimeOffset2);
-					sop_object2.Text = text;
+					text = EditData2.TimeString((int) ptext.DateTimeType, (int) ptext.DateTimeOffset1, (int) ptext.DateTimeOffset2);
+					ptext.Text = text;
 				}
 			}
-			else if (sop_object2.SerialNumber == 1)
+			else if (ptext.SerialNumber == 1)
 			{
-				text = SerialNumber.SerialString((int) sop_object2.PrintSerial, sop_object2.SerialFormat);
-				sop_object2.Text = text;
+				text = SerialNumber.SerialString((int) ptext.PrintSerial, ptext.SerialFormat);
+				ptext.Text = text;
 			}
 			else
 			{
-				text = sop_object2.Text;
+				text = ptext.Text;
 			}
-			if (sop_object2.FontBold == 1)
+			if (ptext.FontBold == 1)
 			{
 				bold = true;
 			}
-			if (sop_object2.FontItalic == 1)
+			if (ptext.FontItalic == 1)
 			{
 				italic = true;
 			}
-			if (sop_object2.FontUnderline == 1)
+			if (ptext.FontUnderline == 1)
 			{
 				underline = true;
 			}
@@ -1509,15 +1509,15 @@ namespace LayoutDesigner2_SDK
 				// 0x18 and 0x10 are the glyph cell sizes passed to FontData for printer fonts 0
 				// and 1.
 				int cell_size = 0x18;
-				if (sop_object2.PrinterFont == 0)
+				if (ptext.PrinterFont == 0)
 				{
 					cell_size = 0x18;
 				}
-				if (sop_object2.PrinterFont == 1)
+				if (ptext.PrinterFont == 1)
 				{
 					cell_size = 0x10;
 				}
-				bitmap = FontData.DrawString(cell_size, (int) sop_object2.WidthZoom, (int) sop_object2.HeightZoom, text, bold, italic, underline);
+				bitmap = FontData.DrawString(cell_size, (int) ptext.WidthZoom, (int) ptext.HeightZoom, text, bold, italic, underline);
 				if (bitmap != null)
 				{
 					BitmapData data = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
@@ -1547,7 +1547,7 @@ namespace LayoutDesigner2_SDK
 						}
 					}
 					bitmap.UnlockBits(data);
-					SelectRectView2(sop_object.ObjectName, image, x, y, bitmap.Width, bitmap.Height, angle);
+					SelectRectView2(header.ObjectName, image, x, y, bitmap.Width, bitmap.Height, angle);
 					bitmap.Dispose();
 				}
 			}
@@ -1556,14 +1556,14 @@ namespace LayoutDesigner2_SDK
 		private static void PlotBarcode1D(int select, StructData.StorageObjectItem obj_item)
 		{
 			Graphics image;
-			StructData.SOP_OBJECT_HEADER sop_object = (StructData.SOP_OBJECT_HEADER) obj_item.header_data;
-			StructData.SOP_OBJECT_BARCODE_1D sop_object2 = (StructData.SOP_OBJECT_BARCODE_1D) obj_item.variable_data;
+			StructData.SOP_OBJECT_HEADER header = (StructData.SOP_OBJECT_HEADER) obj_item.header_data;
+			StructData.SOP_OBJECT_BARCODE_1D barcode = (StructData.SOP_OBJECT_BARCODE_1D) obj_item.variable_data;
 			BarcodeAPI dllFromBarcodeImage = new BarcodeAPI();
-			int x = (int) sop_object.ObjectStartX;
-			int y = (int) sop_object.ObjectStartY;
-			int obj_width = (int) sop_object.ObjectWidth;
-			int obj_height = (int) sop_object.ObjectHeight;
-			int angle = (int) sop_object.ObjectAngle;
+			int x = (int) header.ObjectStartX;
+			int y = (int) header.ObjectStartY;
+			int obj_width = (int) header.ObjectWidth;
+			int obj_height = (int) header.ObjectHeight;
+			int angle = (int) header.ObjectAngle;
 			int movement = 0;
 			Bitmap bitmap = null;
 			if (select == 0)
@@ -1602,48 +1602,48 @@ namespace LayoutDesigner2_SDK
 			y = rectangle.Y;
 			obj_width = rectangle.Width;
 			obj_height = rectangle.Height;
-			dllFromBarcodeImage.SetBarcodeWidth(sop_object2.BarWidth);
+			dllFromBarcodeImage.SetBarcodeWidth(barcode.BarWidth);
 			// The barcode library receives the height capped at 255.
 			if (obj_height > 0xff)
 			{
 				obj_height = 0xff;
 			}
 			dllFromBarcodeImage.SetBarcodeHeight(obj_height);
-			dllFromBarcodeImage.SetHriSetting(sop_object2.HriLocate);
-			string barcodeData = sop_object2.BarcodeData;
-			if (sop_object2.BarcodeType == 4)
+			dllFromBarcodeImage.SetHriSetting(barcode.HriLocate);
+			string barcodeData = barcode.BarcodeData;
+			if (barcode.BarcodeType == 4)
 			{
 				bitmap = dllFromBarcodeImage.DrawJan8(barcodeData);
 			}
-			else if (sop_object2.BarcodeType == 3)
+			else if (barcode.BarcodeType == 3)
 			{
 				bitmap = dllFromBarcodeImage.DrawJan13(barcodeData);
 			}
-			else if (sop_object2.BarcodeType == 2)
+			else if (barcode.BarcodeType == 2)
 			{
 				bitmap = dllFromBarcodeImage.DrawUpce(barcodeData);
 			}
-			else if (sop_object2.BarcodeType == 1)
+			else if (barcode.BarcodeType == 1)
 			{
 				bitmap = dllFromBarcodeImage.DrawUpca(barcodeData);
 			}
-			else if (sop_object2.BarcodeType == 5)
+			else if (barcode.BarcodeType == 5)
 			{
 				bitmap = dllFromBarcodeImage.DrawCode39(barcodeData);
 			}
-			else if (sop_object2.BarcodeType == 7)
+			else if (barcode.BarcodeType == 7)
 			{
 				bitmap = dllFromBarcodeImage.DrawNw7(barcodeData);
 			}
-			else if (sop_object2.BarcodeType == 9)
+			else if (barcode.BarcodeType == 9)
 			{
 				bitmap = dllFromBarcodeImage.DrawCode93(barcodeData);
 			}
-			else if (sop_object2.BarcodeType == 8)
+			else if (barcode.BarcodeType == 8)
 			{
 				bitmap = dllFromBarcodeImage.DrawCode128(barcodeData);
 			}
-			else if (sop_object2.BarcodeType == 6)
+			else if (barcode.BarcodeType == 6)
 			{
 				bitmap = dllFromBarcodeImage.DrawItf(barcodeData);
 			}
@@ -1661,7 +1661,7 @@ namespace LayoutDesigner2_SDK
 						{
 							if (angle == 0)
 							{
-								if ((sop_object2.HriLocate == 1) || (sop_object2.HriLocate == 3))
+								if ((barcode.HriLocate == 1) || (barcode.HriLocate == 3))
 								{
 									image.FillRectangle(Brushes.Black, rectangle2.X + j, (rectangle2.Y + i) - 0x1c, 1, 1);
 								}
@@ -1672,7 +1672,7 @@ namespace LayoutDesigner2_SDK
 							}
 							else if (angle == 1)
 							{
-								if ((sop_object2.HriLocate == 2) || (sop_object2.HriLocate == 3))
+								if ((barcode.HriLocate == 2) || (barcode.HriLocate == 3))
 								{
 									image.FillRectangle(Brushes.Black, (rectangle2.X + ((bitmap.Height - i) - 1)) - 0x1c, rectangle2.Y + j, 1, 1);
 								}
@@ -1683,7 +1683,7 @@ namespace LayoutDesigner2_SDK
 							}
 							else if (angle == 2)
 							{
-								if ((sop_object2.HriLocate == 2) || (sop_object2.HriLocate == 3))
+								if ((barcode.HriLocate == 2) || (barcode.HriLocate == 3))
 								{
 									image.FillRectangle(Brushes.Black, rectangle2.X + ((bitmap.Width - j) - 1), (rectangle2.Y + ((bitmap.Height - i) - 1)) - 0x1c, 1, 1);
 								}
@@ -1692,7 +1692,7 @@ namespace LayoutDesigner2_SDK
 									image.FillRectangle(Brushes.Black, rectangle2.X + ((bitmap.Width - j) - 1), rectangle2.Y + ((bitmap.Height - i) - 1), 1, 1);
 								}
 							}
-							else if ((sop_object2.HriLocate == 1) || (sop_object2.HriLocate == 3))
+							else if ((barcode.HriLocate == 1) || (barcode.HriLocate == 3))
 							{
 								image.FillRectangle(Brushes.Black, (rectangle2.X + i) - 0x1c, rectangle2.Y + ((bitmap.Width - j) - 1), 1, 1);
 							}
@@ -1704,7 +1704,7 @@ namespace LayoutDesigner2_SDK
 					}
 				}
 				bitmap.UnlockBits(data);
-				SelectRectView2(sop_object.ObjectName, image, x, y, obj_width, obj_height, angle);
+				SelectRectView2(header.ObjectName, image, x, y, obj_width, obj_height, angle);
 				bitmap.Dispose();
 			}
 		}
@@ -1712,14 +1712,14 @@ namespace LayoutDesigner2_SDK
 		private static void PlotBarcode2D(int select, StructData.StorageObjectItem obj_item)
 		{
 			Graphics image;
-			StructData.SOP_OBJECT_HEADER sop_object = (StructData.SOP_OBJECT_HEADER) obj_item.header_data;
-			StructData.SOP_OBJECT_BARCODE_2D sop_object2 = (StructData.SOP_OBJECT_BARCODE_2D) obj_item.variable_data;
+			StructData.SOP_OBJECT_HEADER header = (StructData.SOP_OBJECT_HEADER) obj_item.header_data;
+			StructData.SOP_OBJECT_BARCODE_2D barcode = (StructData.SOP_OBJECT_BARCODE_2D) obj_item.variable_data;
 			BarcodeAPI dllFromBarcodeImage = new BarcodeAPI();
-			int x = (int) sop_object.ObjectStartX;
-			int y = (int) sop_object.ObjectStartY;
-			int obj_width = (int) sop_object.ObjectWidth;
-			int obj_height = (int) sop_object.ObjectHeight;
-			int angle = (int) sop_object.ObjectAngle;
+			int x = (int) header.ObjectStartX;
+			int y = (int) header.ObjectStartY;
+			int obj_width = (int) header.ObjectWidth;
+			int obj_height = (int) header.ObjectHeight;
+			int angle = (int) header.ObjectAngle;
 			int movement = 0;
 			Pen pen;
 			Bitmap bitmap = null;
@@ -1760,20 +1760,20 @@ namespace LayoutDesigner2_SDK
 			obj_width = rectangle.Width;
 			obj_height = rectangle.Height;
 			// The stored cell size is zero-based and the library expects it one-based.
-			dllFromBarcodeImage.SetCellSize(sop_object2.CellSize + 1);
-			if (sop_object2.BarcodeType == 5)
+			dllFromBarcodeImage.SetCellSize(barcode.CellSize + 1);
+			if (barcode.BarcodeType == 5)
 			{
 				// Data Matrix symbol sizes outside 10..48 are reset to 0 and written back to the
 				// object.
-				if ((sop_object2.SymbolSize > 0x30) || (sop_object2.SymbolSize < 10))
+				if ((barcode.SymbolSize > 0x30) || (barcode.SymbolSize < 10))
 				{
-					sop_object2.SymbolSize = 0;
+					barcode.SymbolSize = 0;
 				}
-				dllFromBarcodeImage.SetSymbolSizeDataMatrix(sop_object2.SymbolSize);
+				dllFromBarcodeImage.SetSymbolSizeDataMatrix(barcode.SymbolSize);
 			}
 			else
 			{
-				dllFromBarcodeImage.SetSymbolSize(sop_object2.SymbolSize);
+				dllFromBarcodeImage.SetSymbolSize(barcode.SymbolSize);
 			}
 			dllFromBarcodeImage.SetBarcodeWidth(obj_width);
 			if (obj_height > 0xff)
@@ -1781,29 +1781,29 @@ namespace LayoutDesigner2_SDK
 				obj_height = 0xff;
 			}
 			dllFromBarcodeImage.SetBarcodeHeight(obj_height);
-			string barcodeData = sop_object2.BarcodeData;
-			if (sop_object2.BarcodeType == 1)
+			string barcodeData = barcode.BarcodeData;
+			if (barcode.BarcodeType == 1)
 			{
-				bitmap = dllFromBarcodeImage.DrawQrCode(sop_object2.EccLevel, barcodeData);
+				bitmap = dllFromBarcodeImage.DrawQrCode(barcode.EccLevel, barcodeData);
 			}
-			if (sop_object2.BarcodeType == 2)
+			if (barcode.BarcodeType == 2)
 			{
-				bitmap = dllFromBarcodeImage.DrawMicroQrCode(sop_object2.EccLevel, barcodeData);
+				bitmap = dllFromBarcodeImage.DrawMicroQrCode(barcode.EccLevel, barcodeData);
 			}
-			if (sop_object2.BarcodeType == 3)
+			if (barcode.BarcodeType == 3)
 			{
 				bitmap = dllFromBarcodeImage.DrawPdf417(0, barcodeData);
 			}
-			if (sop_object2.BarcodeType == 4)
+			if (barcode.BarcodeType == 4)
 			{
 				// Micro PDF417 gets SymbolSize + 1, so the stored value is zero-based.
-				bitmap = dllFromBarcodeImage.DrawMicroPdf417(0, sop_object2.SymbolSize + 1, barcodeData);
+				bitmap = dllFromBarcodeImage.DrawMicroPdf417(0, barcode.SymbolSize + 1, barcodeData);
 			}
-			if (sop_object2.BarcodeType == 6)
+			if (barcode.BarcodeType == 6)
 			{
 				bitmap = dllFromBarcodeImage.DrawMaxiCode(barcodeData);
 			}
-			if (sop_object2.BarcodeType == 5)
+			if (barcode.BarcodeType == 5)
 			{
 				bitmap = dllFromBarcodeImage.DrawDataMatrix(barcodeData);
 			}
@@ -1838,7 +1838,7 @@ namespace LayoutDesigner2_SDK
 					}
 				}
 				bitmap.UnlockBits(data);
-				SelectRectView2(sop_object.ObjectName, image, x, y, obj_width, obj_height, angle);
+				SelectRectView2(header.ObjectName, image, x, y, obj_width, obj_height, angle);
 				pen.Dispose();
 				bitmap.Dispose();
 			}
@@ -1854,47 +1854,47 @@ namespace LayoutDesigner2_SDK
 			bool bold = false;
 			bool italic = false;
 			bool underline = false;
-			StructData.SOP_OBJECT_HEADER sop_object = (StructData.SOP_OBJECT_HEADER) obj_item.header_data;
-			StructData.SOP_OBJECT_TEXT_PRINTER sop_object2 = (StructData.SOP_OBJECT_TEXT_PRINTER) obj_item.variable_data;
-			if (sop_object2.DateTime == 1)
+			StructData.SOP_OBJECT_HEADER header = (StructData.SOP_OBJECT_HEADER) obj_item.header_data;
+			StructData.SOP_OBJECT_TEXT_PRINTER ptext = (StructData.SOP_OBJECT_TEXT_PRINTER) obj_item.variable_data;
+			if (ptext.DateTime == 1)
 			{
-				if (sop_object2.DateTimeSelect == 0)
+				if (ptext.DateTimeSelect == 0)
 				{
-					sop_object2.Text = EditData2.DateString((int) sop_object2.DateTimeType, (int) sop_object2.DateTimeOffset1, (int) sop_object2.DateTimeOffset2);
+					ptext.Text = EditData2.DateString((int) ptext.DateTimeType, (int) ptext.DateTimeOffset1, (int) ptext.DateTimeOffset2);
 				}
 				else
 				{
-					sop_object2.Text = EditData2.TimeString((int) sop_object2.DateTimeType, (int) sop_object2.DateTimeOffset1, (int) sop_object2.DateTimeOffset2);
+					ptext.Text = EditData2.TimeString((int) ptext.DateTimeType, (int) ptext.DateTimeOffset1, (int) ptext.DateTimeOffset2);
 				}
 			}
-			else if (sop_object2.SerialNumber == 1)
+			else if (ptext.SerialNumber == 1)
 			{
-				sop_object2.Text = SerialNumber.SerialString((int) sop_object2.PrintSerial, sop_object2.SerialFormat);
+				ptext.Text = SerialNumber.SerialString((int) ptext.PrintSerial, ptext.SerialFormat);
 			}
-			int x = (int) sop_object.ObjectStartX + GlobalData.EditInfo.offset.X;
-			int y = (int) sop_object.ObjectStartY + GlobalData.EditInfo.offset.Y;
-			int obj_width = (int) sop_object.ObjectWidth;
+			int x = (int) header.ObjectStartX + GlobalData.EditInfo.offset.X;
+			int y = (int) header.ObjectStartY + GlobalData.EditInfo.offset.Y;
+			int obj_width = (int) header.ObjectWidth;
 			// Adds 8 to the height before the bitmap size is measured.
-			int obj_height = ((int) sop_object.ObjectHeight) + 8;
-			int angle = (int) sop_object.ObjectAngle;
+			int obj_height = ((int) header.ObjectHeight) + 8;
+			int angle = (int) header.ObjectAngle;
 			if (((x > -1) && (x < GlobalData.HeaderInfo.PageWidth)) && ((y > -1) && (y < GlobalData.HeaderInfo.PageHeight)))
 			{
 				int cell_size;
-				if (sop_object2.FontBold == 1)
+				if (ptext.FontBold == 1)
 				{
 					// Bold widens the box by 8%. For example, 100 becomes 108.
 					obj_width = (int) (obj_width * 1.08);
 					bold = true;
 				}
-				if (sop_object2.FontItalic == 1)
+				if (ptext.FontItalic == 1)
 				{
 					italic = true;
 				}
-				if (sop_object2.FontUnderline == 1)
+				if (ptext.FontUnderline == 1)
 				{
 					underline = true;
 				}
-				if (sop_object2.PrinterFont == 0)
+				if (ptext.PrinterFont == 0)
 				{
 					cell_size = 0x18;
 				}
@@ -1902,7 +1902,7 @@ namespace LayoutDesigner2_SDK
 				{
 					cell_size = 0x10;
 				}
-				FontData.GetPrinterStringBitmapSize(cell_size, (int) sop_object2.WidthZoom, (int) sop_object2.HeightZoom, sop_object2.Text, ref obj_width, ref obj_height, bold, italic, underline);
+				FontData.GetPrinterStringBitmapSize(cell_size, (int) ptext.WidthZoom, (int) ptext.HeightZoom, ptext.Text, ref obj_width, ref obj_height, bold, italic, underline);
 				// The two branches send different bytes: 1D 54 versus 1B 54 for direction, and the
 				// ESC 4 / ESC 5 and GS ! bytes only on the non-DATECS path.
 				if (PrintData.isSYBEDOR())
@@ -1977,16 +1977,16 @@ namespace LayoutDesigner2_SDK
 					work[po++] = 0x1c;
 					work[po++] = 0x43;
 					work[po++] = 1;
-					if (sop_object2.PrinterFont == 1)
+					if (ptext.PrinterFont == 1)
 					{
 						m = (byte) (m | 1);
 						n = (byte) (n | 1);
 					}
-					if (sop_object2.FontBold == 1)
+					if (ptext.FontBold == 1)
 					{
 						n = (byte) (n | 8);
 					}
-					if (sop_object2.FontUnderline == 1)
+					if (ptext.FontUnderline == 1)
 					{
 						m = (byte) (m | 0x80);
 						n = (byte) (n | 0x80);
@@ -1997,12 +1997,12 @@ namespace LayoutDesigner2_SDK
 						work[po++] = 0x2d;
 						work[po++] = 1;
 					}
-					if (sop_object2.WidthZoom > 1)
+					if (ptext.WidthZoom > 1)
 					{
 						m = (byte) (m | 4);
 						n = (byte) (n | 0x20);
 					}
-					if (sop_object2.HeightZoom > 1)
+					if (ptext.HeightZoom > 1)
 					{
 						m = (byte) (m | 8);
 						n = (byte) (n | 0x10);
@@ -2015,7 +2015,7 @@ namespace LayoutDesigner2_SDK
 					work[po++] = m;
 					// Text is encoded as Shift_JIS. work2 holds 2048 bytes, so very long text
 					// overflows it.
-					data = Encoding.GetEncoding("Shift_JIS").GetBytes(sop_object2.Text);
+					data = Encoding.GetEncoding("Shift_JIS").GetBytes(ptext.Text);
 					for (int i = 0; i < data.Length; i++)
 					{
 						work[po++] = data[i];
@@ -2025,7 +2025,7 @@ namespace LayoutDesigner2_SDK
 				}
 				else
 				{
-					if (sop_object2.FontUnderline == 1)
+					if (ptext.FontUnderline == 1)
 					{
 						// Underline adds 16 to the height.
 						obj_height += 0x10;
@@ -2097,20 +2097,20 @@ namespace LayoutDesigner2_SDK
 					work[po++] = 0x1c;
 					work[po++] = 0x43;
 					work[po++] = 1;
-					if (sop_object2.FontItalic == 1)
+					if (ptext.FontItalic == 1)
 					{
 						work[po++] = 0x1b;
 						work[po++] = 0x34;
 					}
-					if (sop_object2.PrinterFont == 1)
+					if (ptext.PrinterFont == 1)
 					{
 						n = (byte) (n | 1);
 					}
-					if (sop_object2.FontBold == 1)
+					if (ptext.FontBold == 1)
 					{
 						n = (byte) (n | 8);
 					}
-					if (sop_object2.FontUnderline == 1)
+					if (ptext.FontUnderline == 1)
 					{
 						m = (byte) (m | 0x80);
 						n = (byte) (n | 0x80);
@@ -2129,15 +2129,15 @@ namespace LayoutDesigner2_SDK
 					work[po++] = m;
 					// Magnifications packed as (width-1)<<4 | (height-1). For example, 2x wide and
 					// 3x tall gives 0x12.
-					int zoom = ((((int) sop_object2.WidthZoom) - 1) << 4) | (((int) sop_object2.HeightZoom) - 1);
+					int zoom = ((((int) ptext.WidthZoom) - 1) << 4) | (((int) ptext.HeightZoom) - 1);
 					work[po++] = 0x1d;
 					work[po++] = 0x21;
 					work[po++] = (byte) zoom;
 					work[po++] = 0x1b;
 					work[po++] = 0x33;
 					// Line spacing is 28 per unit of height zoom.
-					work[po++] = (byte) (sop_object2.HeightZoom * 0x1c);
-					data = Encoding.GetEncoding("Shift_JIS").GetBytes(sop_object2.Text);
+					work[po++] = (byte) (ptext.HeightZoom * 0x1c);
+					data = Encoding.GetEncoding("Shift_JIS").GetBytes(ptext.Text);
 					for (int j = 0; j < data.Length; j++)
 					{
 						work[po++] = data[j];
@@ -2146,7 +2146,7 @@ namespace LayoutDesigner2_SDK
 					work[po++] = 13;
 					// Italic is turned off again after the text, so it does not carry over to
 					// following objects.
-					if (sop_object2.FontItalic == 1)
+					if (ptext.FontItalic == 1)
 					{
 						work[po++] = 0x1b;
 						work[po++] = 0x35;
@@ -2162,7 +2162,7 @@ namespace LayoutDesigner2_SDK
 		/// </summary>
 		public static void PrinterPlotDocMacro(ref byte[] start , ref int start_po , ref byte[] end , ref int end_po , StructData.StorageObjectItem obj_item)
 		{
-			StructData.SOP_OBJECT_HEADER sop_object = (StructData.SOP_OBJECT_HEADER)obj_item.header_data;
+			StructData.SOP_OBJECT_HEADER header = (StructData.SOP_OBJECT_HEADER)obj_item.header_data;
 			int i , count;
 			StructData.SOP_OBJECT_MACRO macro = (StructData.SOP_OBJECT_MACRO)obj_item.variable_data;
 			string value , hex;
@@ -2170,7 +2170,7 @@ namespace LayoutDesigner2_SDK
 			start_po = end_po = 0;
 			
 			// Records which object holds the document macro.
-			GlobalData.DocMacroObjectName = sop_object.ObjectName;
+			GlobalData.DocMacroObjectName = header.ObjectName;
 			
 			start_list = macro.StartCommand;
 			
