@@ -1058,11 +1058,14 @@ namespace LayoutDesigner2_SDK
             // that the substring exists.
             string modelCode = GlobalData.UsePrinterName.Substring(6, 3);
 
-            // An error is shown when the driver code is in this group and the paper setting is not
-            // an SYBEDOR model. The SANEI group below works the same way.
+            // An error is shown when the driver code is in this group and the paper setting is a
+            // model of the other group (SM1, BLM, SM2, SM3): this group's papers are of both the
+            // SYBEDOR and the SANEI family. The group below refuses a paper that is not SANEI.
             if( modelCode == "SK1" || modelCode == "SK4" || modelCode == "BL2" || modelCode == "SD3" || modelCode == "SM4" || modelCode == "SK5" )
             {
-                if( !isSYBEDOR() )
+                int paper = (int)GlobalData.HeaderInfo.Printer - 1;
+                if( paper == (int)Define.PRINTER_TYPE.SM1 || paper == (int)Define.PRINTER_TYPE.BLM ||
+                    paper == (int)Define.PRINTER_TYPE.SM2 || paper == (int)Define.PRINTER_TYPE.SB3 )
                 {
                     if (GlobalData.SelectLang == "ja-JP")
                     {

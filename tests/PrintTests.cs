@@ -260,9 +260,12 @@ namespace LabelSdk.Tests
         {
             try
             {
-                // Each driver group passes with a paper setting of its own family.
+                // Each driver group passes with a paper setting of its own models.
                 NewPage(LibApi.PRINTER_SK1_21);
                 GlobalData.UsePrinterName = Printer("SANEI SK1-211");
+                Assert.True(PrintData.PrinterCheck());
+                NewPage(LibApi.PRINTER_SK1_31);
+                GlobalData.UsePrinterName = Printer("SANEI SK1-311");
                 Assert.True(PrintData.PrinterCheck());
                 NewPage(LibApi.PRINTER_SM1_21);
                 GlobalData.UsePrinterName = Printer("SANEI SM1-21");
